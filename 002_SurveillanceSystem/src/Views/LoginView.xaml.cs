@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using SurveillanceSystem.ViewModels;
+
+namespace SurveillanceSystem.Views
+{
+    /// <summary>
+    /// LoginView.xaml 的交互逻辑
+    /// </summary>
+    public partial class LoginView : ViewBase
+    {
+        public LoginView()
+        {
+            InitializeComponent();
+            // The view creates its own view model, so a DataContext set from outside is replaced.
+            this.DataContext = new LoginViewModel();
+        }
+    }
+}
