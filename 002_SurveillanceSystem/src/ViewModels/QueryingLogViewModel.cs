@@ -1,0 +1,11 @@
+
+namespace SurveillanceSystem.ViewModels
+{
+    public class QueryingLogViewModel : ViewModelBase
+    {
+
+        public QueryingLogViewModel()
+        {
+        }
+    }
+}
