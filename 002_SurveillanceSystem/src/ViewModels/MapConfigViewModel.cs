@@ -573,7 +573,7 @@ namespace SurveillanceSystem.ViewModels
         #endregion
 
         #region 地图项命令
-        private void MapItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        protected virtual void MapItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             StackPanel stackPanel = sender as StackPanel;
             MapItem mapItem = stackPanel.Tag as MapItem;
@@ -978,7 +978,7 @@ namespace SurveillanceSystem.ViewModels
         /// 当前地图改变时，添加地图项
         /// </summary>
         /// <param name="mapItem">地图项对象(只能是地图、通道、报警输入其中一种)</param>
-        private void AddMapItem(MapItem mapItem)
+        protected virtual void AddMapItem(MapItem mapItem)
         {
             Channel channel = mapItem as Channel;
             AlarmInput alarmInput = mapItem as AlarmInput;
