@@ -2914,9 +2914,9 @@ namespace SurveillanceSystem.Helper
 
                     // Resuming sends a restart followed by normal speed. Only the second result is
                     // kept.
-                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYRESTART, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYRESTART, arrInBuffer, inValue, arrOutBuffer, out outValue);
 
-                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYNORMAL, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYNORMAL, arrInBuffer, inValue, arrOutBuffer, out outValue);
 
                 }
                 else
@@ -3024,7 +3024,7 @@ namespace SurveillanceSystem.Helper
                     byte[] arrInBuffer = new byte[8];
                     byte[] arrOutBuffer = new byte[8];
 
-                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYPAUSE, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                    ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYPAUSE, arrInBuffer, inValue, arrOutBuffer, out outValue);
                 }
                 else
                 {
@@ -3083,7 +3083,7 @@ namespace SurveillanceSystem.Helper
                         byte[] arrInBuffer = new byte[8];
                         byte[] arrOutBuffer = new byte[8];
 
-                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYFAST, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYFAST, arrInBuffer, inValue, arrOutBuffer, out outValue);
                     }
                     else
                     {
@@ -3160,7 +3160,7 @@ namespace SurveillanceSystem.Helper
                         byte[] arrInBuffer = new byte[8];
                         byte[] arrOutBuffer = new byte[8];
 
-                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYSLOW, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYSLOW, arrInBuffer, inValue, arrOutBuffer, out outValue);
                     }
                     else
                     {
@@ -3230,7 +3230,7 @@ namespace SurveillanceSystem.Helper
                         byte[] arrInBuffer = new byte[8];
                         byte[] arrOutBuffer = new byte[8];
 
-                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(playingVideoRecord.Pi.Handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYSTARTAUDIO, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(playingVideoRecord.Pi.Handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYSTARTAUDIO, arrInBuffer, inValue, arrOutBuffer, out outValue);
                     }
                     else
                     {
@@ -3286,7 +3286,7 @@ namespace SurveillanceSystem.Helper
                         byte[] arrInBuffer = new byte[8];
                         byte[] arrOutBuffer = new byte[8];
 
-                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(playingVideoRecord.Pi.Handle, (int)HikRemotePlayBackValue.NET_DVR_PLAYSTOPAUDIO, arrInBuffer, inValue, arrOutBuffer, out outValue);
+                        ret = HKSdkFunction.NET_DVR_PlayBackControl_V40(playingVideoRecord.Pi.Handle, (int)HKSdkFunction.RemotePlayBackValue.NET_DVR_PLAYSTOPAUDIO, arrInBuffer, inValue, arrOutBuffer, out outValue);
                     }
                     else
                     {

@@ -11,8 +11,7 @@ using System.Windows.Threading;
 
 using SurveillanceSystem.Controls;
 using SurveillanceSystem.Helper;
-using SurveillanceSystem.Helper.DHSdkFunction;
-using SurveillanceSystem.Helper.HKSdkFunction;
+using static SurveillanceSystem.Helper.HKSdkFunction;
 using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;
 using SurveillanceSystem.Views;
@@ -338,10 +337,10 @@ namespace SurveillanceSystem.ViewModels
                         alarmTypeValue = AlarmType.VideoShading;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_MOTIONDETECT:
-                        alarmTypeValue = AlarmType.Other;
+                        alarmTypeValue = AlarmType.DynamicDetection;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_HDTEMPHIGH:
-                        alarmTypeValue = AlarmType.DynamicDetection;
+                        alarmTypeValue = AlarmType.Other;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_HDDAPPEAR:
                         alarmTypeValue = AlarmType.OutsideAlarm;
@@ -410,14 +409,14 @@ namespace SurveillanceSystem.ViewModels
                 {
                     // alarmChannelNumber stays -1 when channelInfo matches no known channel value.
                     // The > 0 test then leaves alarmInput null.
-                    if (alarmDevice.AlarmInputs != null && alarmChannelNumber < alarmDevice.AlarmInputs.Count && alarmChannelNumber > 0)
+                    if (alarmDevice.AlarmInputs != null && alarmChannelNumber <= alarmDevice.AlarmInputs.Count && alarmChannelNumber > 0)
                     {
                         alarmInput = alarmDevice.AlarmInputs[alarmChannelNumber - 1];
                     }
                 }
                 else
                 {
-                    if (alarmDevice.Channels != null && alarmChannelNumber < alarmDevice.Channels.Count && alarmChannelNumber > 0)
+                    if (alarmDevice.Channels != null && alarmChannelNumber <= alarmDevice.Channels.Count && alarmChannelNumber > 0)
                     {
                         alarmChannel = alarmDevice.Channels[alarmChannelNumber - 1];
                     }
@@ -685,7 +684,7 @@ namespace SurveillanceSystem.ViewModels
                 Marshal.Copy(pBuf, buffer, 0, dwBufLen);
                 switch (lCommand)
                 {
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_MOTION:
+                    case (int)DHSdkFunction.AlarmType.DH_MOTION_ALARM_EX:
                         alarmType = AlarmType.DynamicDetection;
                         // The buffer is read as one byte per channel. The first byte equal to 1
                         // gives a 1-based channel number, so byte index 0 is channel 1. When no
@@ -707,7 +706,7 @@ namespace SurveillanceSystem.ViewModels
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_VIDEOLOST:
+                    case (int)DHSdkFunction.AlarmType.DH_VIDEOLOST_ALARM_EX:
                         alarmType = AlarmType.VideoLoss;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
@@ -722,7 +721,7 @@ namespace SurveillanceSystem.ViewModels
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_BLIND:
+                    case (int)DHSdkFunction.AlarmType.DH_SHELTER_ALARM_EX:
                         alarmType = AlarmType.VideoShading;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
@@ -737,7 +736,7 @@ namespace SurveillanceSystem.ViewModels
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_ALARM_EX2:
+                    case (int)DHSdkFunction.AlarmType.DH_ALARM_ALARM_EX:
                         alarmType = AlarmType.OutsideAlarm;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
