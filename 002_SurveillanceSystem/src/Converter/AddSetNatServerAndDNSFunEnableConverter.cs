@@ -5,7 +5,7 @@ using SurveillanceSystem.Types;
 namespace SurveillanceSystem.Converter
 {
     /// <summary>
-    /// Turns off the NAT server and DNS functions for P2P logins and turns them on for every other
+    /// Turns off the NAT server and DNS functions for P2P (NAT_THROW) logins and turns them on for every other
     /// LoginStyle.
     /// </summary>
     class AddSetNatServerAndDNSFunEnableConverter : System.Windows.Data.IValueConverter
@@ -15,7 +15,7 @@ namespace SurveillanceSystem.Converter
             // The value is cast directly to LoginStyle, so it must be that enum.
             LoginStyle flag = (LoginStyle)value;
             bool isEnable = false;
-            if (flag == LoginStyle.P2P)
+            if (flag == LoginStyle.NAT_THROW)
             {
                 isEnable = false;
             }

@@ -31,22 +31,22 @@ namespace SurveillanceSystem.Converter
                         result = (string)System.Windows.Application.Current.FindResource("String_ModifyChannelName");
                     }
                     break;
-                case LogType.StartScheduledTasksProgram:
+                case LogType.StartSurveillanceTaskSchedule:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_StartScheduledTasksProgram");
                     }
                     break;
-                case LogType.StopScheduledTasksProgram:
+                case LogType.StopSurveillanceTaskSchedule:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_StopScheduledTasksProgram");
                     }
                     break;
-                case LogType.LoginDevice:
+                case LogType.DeviceLogin:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_LoginDevice");
                     }
                     break;
-                case LogType.DeviceRestart:
+                case LogType.RestartDevice:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_DeviceRestart");
                     }
@@ -56,17 +56,17 @@ namespace SurveillanceSystem.Converter
                         result = (string)System.Windows.Application.Current.FindResource("String_DeviceOffLine");
                     }
                     break;
-                case LogType.LogoutDevice:
+                case LogType.DeviceLogout:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_LogoutDevice");
                     }
                     break;
-                case LogType.StartRecordingProgram:
+                case LogType.StartRecordVideoSchedule:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_StartRecordingProgram");
                     }
                     break;
-                case LogType.StopRecordingProgram:
+                case LogType.StopRecordVideoSchedule:
                     {
                         result = (string)System.Windows.Application.Current.FindResource("String_StopRecordingProgram");
                     }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;
-using SurveillanceSystem.Interface.View_Model.User_Control;
 using System.IO;
 
 namespace SurveillanceSystem.Helper

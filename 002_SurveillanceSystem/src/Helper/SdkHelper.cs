@@ -185,7 +185,7 @@ namespace SurveillanceSystem.Helper
                 if (device.Manufacturers == Manufacturers.TALDAREN)
                 {
                     TaldarenSdkFunction.TaldarenNetDvrDeviceInfo deviceInfo = new TaldarenSdkFunction.TaldarenNetDvrDeviceInfo();
-                    if (device.LoginStyle == LoginStyle.IPProtocol)        //IP连接方式
+                    if (device.LoginStyle == LoginStyle.NORMAL)        //IP连接方式
                     {
                         int deviceVersion = TaldarenSdkFunction.CMSNET_DVR_GetDVRVersion(device.IP, (int)device.Port);                 //判断设备版本,如果是NVR则使用扩展登录接口
 
@@ -318,7 +318,7 @@ namespace SurveillanceSystem.Helper
 
                     TaldarenSdkFunction.TaldarenNetDvrDeviceInfo deviceInfo = new TaldarenSdkFunction.TaldarenNetDvrDeviceInfo();
                     int ret = -1;
-                    if (device.LoginStyle == LoginStyle.IPProtocol)        //IP连接方式
+                    if (device.LoginStyle == LoginStyle.NORMAL)        //IP连接方式
                     {
                         int deviceVersion = TaldarenSdkFunction.CMSNET_DVR_GetDVRVersion(device.IP, (int)device.Port);                 //判断设备版本,如果是NVR则使用扩展登录接口
 
@@ -2213,7 +2213,7 @@ namespace SurveillanceSystem.Helper
             ObservableCollection<LocalFile> localFiles = new ObservableCollection<LocalFile>();
 
             string path = string.Empty;
-            if (localFileType == LocalFileType.Video)
+            if (localFileType == LocalFileType.VideoRecord)
             {
                 path = user.MyOption.VideoSavedPath;
                 path += @"\LocalVideo";
@@ -2246,7 +2246,7 @@ namespace SurveillanceSystem.Helper
                 for (int i = 0; i < localFilesArray.Length; i++)
                 {
                     string regularExpression = string.Empty;
-                    if (localFileType == LocalFileType.Video)
+                    if (localFileType == LocalFileType.VideoRecord)
                     {
                         regularExpression = @"[0-9]*_[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*.mpg";
                     }
@@ -2282,7 +2282,7 @@ namespace SurveillanceSystem.Helper
 
                         DateTime fileStartTime = new DateTime(year1, month1, day1, hour1, minute1, second1);
 
-                        if (localFileType == LocalFileType.Video)
+                        if (localFileType == LocalFileType.VideoRecord)
                         {
                             string[] etime = temp[3].Split('-');
                             year1 = int.Parse(etime[0]);
@@ -2325,7 +2325,7 @@ namespace SurveillanceSystem.Helper
                 for (int i = 0; i < localFilesArray.Length; i++)
                 {
                     string regularExpression = string.Empty;
-                    if (localFileType == LocalFileType.Video)
+                    if (localFileType == LocalFileType.VideoRecord)
                     {
                         regularExpression = @"[0-9]*_[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*.mpg";
                     }
@@ -2354,7 +2354,7 @@ namespace SurveillanceSystem.Helper
 
                         DateTime fileStartTime = new DateTime(year1, month1, day1, hour1, minute1, second1);
 
-                        if (localFileType == LocalFileType.Video)
+                        if (localFileType == LocalFileType.VideoRecord)
                         {
                             string[] etime = temp[3].Split('-');
                             year1 = int.Parse(etime[0]);
@@ -2391,7 +2391,7 @@ namespace SurveillanceSystem.Helper
                 for (int i = 0; i < localFilesArray.Length; i++)
                 {
                     string regularExpression = string.Empty;
-                    if (localFileType == LocalFileType.Video)
+                    if (localFileType == LocalFileType.VideoRecord)
                     {
                         regularExpression = @"[0-9]*_[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*_[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*-[0-9]*.mpg";
                     }
@@ -2420,7 +2420,7 @@ namespace SurveillanceSystem.Helper
 
                         DateTime fileStartTime = new DateTime(year1, month1, day1, hour1, minute1, second1);
 
-                        if (localFileType == LocalFileType.Video)
+                        if (localFileType == LocalFileType.VideoRecord)
                         {
                             string[] etime = temp[3].Split('-');
                             year1 = int.Parse(etime[0]);
@@ -4927,7 +4927,7 @@ namespace SurveillanceSystem.Helper
                 //码流类型
                 string codeStream = string.Empty;
 
-                if (pi.CodeStream == CodeStreamType.Primary)
+                if (pi.CodeStream == CodeStreamType.Main)
                 {
                     codeStream = (string)Application.Current.FindResource("String_MainStream");
                 }

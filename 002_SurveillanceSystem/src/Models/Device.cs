@@ -94,7 +94,7 @@ namespace SurveillanceSystem.Models
                 // manufacturer not listed here leaves Port as it was. Any code that restores a
                 // stored port must therefore set Port after Manufacturers, as the constructors and
                 // Rollback do.
-                if (this.manufacturers == Manufacturers.IXVAVIA)
+                if (this.manufacturers == Manufacturers.TALDAREN)
                 {
                     //RITAI接口
                     Port = 3357;

@@ -401,7 +401,7 @@ namespace SurveillanceSystem.ViewModels
             string activeUser = (string)AppConfigHelper.GetValue("LastLoginName", typeof(string));
             User user = SQLiteDatabaseHelper.GetUser(activeUser);
 
-            CurrColorPlan = new ApplicationColorPlan(user.FaceStyleNo);
+            CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
 
             // Alarms must be set before Devices, because the Devices setter reads Alarms through
             // the view notifications it raises.

@@ -16,7 +16,6 @@ using SurveillanceSystem.Views;
 using SurveillanceSystem.Controls;
 using SurveillanceSystem.Commands;
 using SurveillanceSystem.Helper;
-using SurveillanceSystem.DvrNetSDK;
 using System.Windows.Controls.Primitives;
 using System.IO;
 using System.Media;

@@ -16,7 +16,6 @@ using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;
 using SurveillanceSystem.Converter;
 using SurveillanceSystem.Helper;
-using SurveillanceSystem.MSNetSDK;
 using SurveillanceSystem.Views;
 
 namespace SurveillanceSystem.ViewModels

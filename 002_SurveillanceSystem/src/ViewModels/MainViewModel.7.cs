@@ -11,8 +11,6 @@ using System.Windows.Media.Animation;
 using System.Diagnostics;
 using System.Drawing;
 using SurveillanceSystem.Models;
-using SurveillanceSystem.Tools;
-using SurveillanceSystem.Exceptions;
 using SurveillanceSystem.Views;
 using SurveillanceSystem.Controls;
 using SurveillanceSystem.Helper;
@@ -217,7 +215,7 @@ namespace SurveillanceSystem.ViewModels
         {
             Device device = parameters[0] as Device;
 
-            if (device.Manufacturers == Manufacturer.ObneVo)
+            if (device.Manufacturers == Manufacturers.TALDAREN)
             {
                 int[] languageAndSport = new int[2];
                 // The culture code maps to the SDK language index: zh-Hans gives 0, en-US gives 2,

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using SurveillanceSystem.Commands;
 using SurveillanceSystem.Controls;
-using SurveillanceSystem.Enumerators;
 using SurveillanceSystem.Helper;
 using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;

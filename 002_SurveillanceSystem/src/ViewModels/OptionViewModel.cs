@@ -238,7 +238,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 this.selectedFaceStyle = value;
                 //修改显示的皮肤图片
-                if (this.SelectedFaceStyle == FaceStyleEnum.BRIGHTBLUE)
+                if (this.SelectedFaceStyle == FaceStyleEnum.SELECT_FACESTYLE_BLUE)
                 {
                     this.ProductImagePath = "Blue.png";
                 }

@@ -445,7 +445,7 @@ namespace SurveillanceSystem.ViewModels
             String lastLoginName = (String)AppConfigHelper.GetValue("LastLoginName", typeof(String));
             User user = SQLiteDatabaseHelper.GetUser(lastLoginName);
 
-            CurrColorPlan = new ApplicationColorPlan(user.FaceStyleNo);
+            CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
 
             LoginUser = loginUser;
             Devices = devices;

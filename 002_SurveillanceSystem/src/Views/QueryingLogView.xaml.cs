@@ -4,7 +4,6 @@ namespace SurveillanceSystem.Views
     using System.Windows.Controls;
     using SurveillanceSystem.ViewModels;
     using SurveillanceSystem.Models;
-    using SurveillanceSystem.Services;
 
     /// <summary>
     /// QueryingLogView.xaml 的交互逻辑
