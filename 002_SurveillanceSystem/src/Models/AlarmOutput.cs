@@ -8,33 +8,15 @@ namespace SurveillanceSystem.Models
     public class AlarmOutput : ModelBase
     {
         #region Properties
-        private int id;
         /// <summary>
         /// ID
         /// </summary>
-        public int ID
-        {
-            get { return id; }
-            set
-            {
-                id = value;
-                OnPropertyChanged("ID");
-            }
-        }
+        public int ID { get; set; }
 
-        private int userID;
         /// <summary>
         /// UserId
         /// </summary>
-        public int UserID
-        {
-            get { return userID; }
-            set
-            {
-                userID = value;
-                OnPropertyChanged("UserID");
-            }
-        }
+        public int UserID { get; set; }
 
         private string name;
         /// <summary>
