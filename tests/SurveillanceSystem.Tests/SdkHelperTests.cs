@@ -28,7 +28,7 @@ namespace SurveillanceSystem.Tests
         /// A COMM_ALARM buffer: 216 bytes, one 4-byte flag per channel from offset 88.
         /// </summary>
         [Fact]
-        public void BytesToStructReadsAnAlarmInputOnTheLastChannel()
+        public void BytesToStructReadsAnAlarmInputAndTheLastChannelFlag()
         {
             byte[] buffer = new byte[216];
             buffer[4] = 2;
