@@ -485,10 +485,10 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                // An index outside 1 to Count-1 leaves alarmChannel null. The
+                                // An index outside 1 to Count leaves alarmChannel null. The
                                 // alarm is still built and verified with only the device and type
                                 // set.
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -503,7 +503,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -518,7 +518,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -538,7 +538,7 @@ namespace SurveillanceSystem.ViewModels
                                             break;
                                         }
                                     }
-                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                     {
                                         alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                     }
@@ -547,15 +547,15 @@ namespace SurveillanceSystem.ViewModels
                                 else
                                 {
                                     // Here AlarmInputs is read before the null check below, so
-                                    // this path requires AlarmInputs to be non-null. A number at
-                                    // or past Count exits with the type still None, and the alarm
+                                    // this path requires AlarmInputs to be non-null. A number past
+                                    // Count exits with the type still None, and the alarm
                                     // is still verified.
-                                    if (struAlarmInfo.dwAlarmInputNumber >= alarmDevice.AlarmInputs.Count)
+                                    if (struAlarmInfo.dwAlarmInputNumber > alarmDevice.AlarmInputs.Count)
                                     {
                                         break;
                                     }
                                     alarmType = AlarmType.OutsideAlarm;
-                                    if (alarmDevice.AlarmInputs != null && struAlarmInfo.dwAlarmInputNumber > 0 && struAlarmInfo.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                    if (alarmDevice.AlarmInputs != null && struAlarmInfo.dwAlarmInputNumber > 0 && struAlarmInfo.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                     {
                                         alarmInput = alarmDevice.AlarmInputs[struAlarmInfo.dwAlarmInputNumber - 1];
                                     }
@@ -580,7 +580,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -595,7 +595,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -610,7 +610,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -628,15 +628,15 @@ namespace SurveillanceSystem.ViewModels
                                             break;
                                         }
                                     }
-                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                     {
                                         alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                     }
                                 }
-                                else if (struAlarmInfoV30.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                else if (struAlarmInfoV30.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                 {
                                     alarmType = AlarmType.OutsideAlarm;
-                                    if (alarmDevice.AlarmInputs != null && struAlarmInfoV30.dwAlarmInputNumber > 0 && struAlarmInfoV30.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                    if (alarmDevice.AlarmInputs != null && struAlarmInfoV30.dwAlarmInputNumber > 0 && struAlarmInfoV30.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                     {
                                         alarmInput = alarmDevice.AlarmInputs[struAlarmInfoV30.dwAlarmInputNumber - 1];
                                     }
@@ -697,11 +697,10 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        // The number must be above zero and strictly below Channels.Count to be
-                        // used. For example, with 16 channels only numbers 1 to 15 select a
-                        // channel. Any other value leaves alarmChannel null, but the alarm is
+                        // The number must be above zero and at most Channels.Count to be
+                        // used. Any other value leaves alarmChannel null, but the alarm is
                         // still raised.
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
@@ -716,7 +715,7 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
@@ -731,7 +730,7 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
@@ -746,9 +745,9 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        // External alarms map to AlarmInputs, using the same 1-based, below-Count
+                        // External alarms map to AlarmInputs, using the same 1-based, up-to-Count
                         // rule as channels.
-                        if (alarmDevice.AlarmInputs != null && channelNumber > 0 && channelNumber < alarmDevice.AlarmInputs.Count)
+                        if (alarmDevice.AlarmInputs != null && channelNumber > 0 && channelNumber <= alarmDevice.AlarmInputs.Count)
                         {
                             alarmInput = alarmDevice.AlarmInputs[channelNumber - 1];
                         }
@@ -763,7 +762,7 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
