@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -51,6 +52,18 @@ namespace SurveillanceSystem.Views
                             "All rights reserved", "About SurveillanceSystem:",
                             MessageBoxButton.OK, MessageBoxImage.Asterisk,
                             MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+        }
+
+        /// <summary>
+        /// The title bar command takes the window first and the mouse arguments second, so the
+        /// list is built here rather than through CommandBehavior, which puts the event args first.
+        /// </summary>
+        private void TitleBar_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(this);
+            parameters.Add(e);
+            ViewBaseModel.MouseLeftButtonDownOnTitleBarCommand.Execute(parameters);
         }
     }
 
