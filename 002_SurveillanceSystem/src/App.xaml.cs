@@ -50,6 +50,10 @@ namespace SurveillanceSystem
             Application.Current.DispatcherUnhandledException += Current_DispatcherUnhandledException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
+            // Both databases must exist before the login view reads the users from them.
+            SQLiteDatabaseHelper.CreateDatabase(SQLiteDatabaseHelper.connectString);
+            SQLiteDatabaseHelper.CreateDatabase(Nat_SQLiteDatabaseHelper.connectString);
+
             // The simple login view is kept in a static field so other windows can reach it later.
             simplyLoginView = new SimplyLoginView();
             simplyLoginView.Show();

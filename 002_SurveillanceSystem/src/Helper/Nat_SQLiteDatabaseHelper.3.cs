@@ -592,13 +592,13 @@ namespace SurveillanceSystem.Helper
                 int idOfFriday = int.Parse(row["ScheduleTemplateIDOfFriday"].ToString());
                 int idOfSaturday = int.Parse(row["ScheduleTemplateIDOfSaturday"].ToString());
                 int idOfSunday = int.Parse(row["ScheduleTemplateIDOfSunday"].ToString());
-                ScheduleTemplate stOfMonday = GetScheduleTemplate(idOfMonday);
-                ScheduleTemplate stOfTuesday = GetScheduleTemplate(idOfTuesday);
-                ScheduleTemplate stOfWednesday = GetScheduleTemplate(idOfWednesday);
-                ScheduleTemplate stOfThursday = GetScheduleTemplate(idOfThursday);
-                ScheduleTemplate stOfFriday = GetScheduleTemplate(idOfFriday);
-                ScheduleTemplate stOfSaturday = GetScheduleTemplate(idOfSaturday);
-                ScheduleTemplate stOfSunday = GetScheduleTemplate(idOfSunday);
+                ScheduleTemplate stOfMonday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfMonday);
+                ScheduleTemplate stOfTuesday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfTuesday);
+                ScheduleTemplate stOfWednesday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfWednesday);
+                ScheduleTemplate stOfThursday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfThursday);
+                ScheduleTemplate stOfFriday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfFriday);
+                ScheduleTemplate stOfSaturday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfSaturday);
+                ScheduleTemplate stOfSunday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfSunday);
 
                 VideoProgram vp = new VideoProgram(id, channel.ID, stOfMonday, stOfTuesday, stOfWednesday, stOfThursday, stOfFriday, stOfSaturday, stOfSunday);
                 // The loaded program is also set on the channel as a side effect; with no row,
@@ -741,13 +741,13 @@ namespace SurveillanceSystem.Helper
                 int idOfFriday = int.Parse(row["ScheduleTemplateIDOfFriday"].ToString());
                 int idOfSaturday = int.Parse(row["ScheduleTemplateIDOfSaturday"].ToString());
                 int idOfSunday = int.Parse(row["ScheduleTemplateIDOfSunday"].ToString());
-                ScheduleTemplate stOfMonday = GetScheduleTemplate(idOfMonday);
-                ScheduleTemplate stOfTuesday = GetScheduleTemplate(idOfTuesday);
-                ScheduleTemplate stOfWednesday = GetScheduleTemplate(idOfWednesday);
-                ScheduleTemplate stOfThursday = GetScheduleTemplate(idOfThursday);
-                ScheduleTemplate stOfFriday = GetScheduleTemplate(idOfFriday);
-                ScheduleTemplate stOfSaturday = GetScheduleTemplate(idOfSaturday);
-                ScheduleTemplate stOfSunday = GetScheduleTemplate(idOfSunday);
+                ScheduleTemplate stOfMonday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfMonday);
+                ScheduleTemplate stOfTuesday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfTuesday);
+                ScheduleTemplate stOfWednesday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfWednesday);
+                ScheduleTemplate stOfThursday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfThursday);
+                ScheduleTemplate stOfFriday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfFriday);
+                ScheduleTemplate stOfSaturday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfSaturday);
+                ScheduleTemplate stOfSunday = SQLiteDatabaseHelper.GetScheduleTemplate(idOfSunday);
 
                 // The third argument is always passed as -1; the day templates are loaded the same
                 // way as in GetVideoProgram.

@@ -257,14 +257,14 @@ namespace SurveillanceSystem.Helper
                 conn.Open();
                 comm.ExecuteNonQuery();
             }
-            // Log rows carry the user name rather than an ID. They are matched through a
+            // Log rows carry the login name rather than an ID. They are matched through a
             // parameter, so any name text is taken literally. Every log row with this name goes,
             // whoever wrote it.
             sqlCommandText = "DELETE FROM Log WHERE UserName = @UserName";
             using (SQLiteConnection conn = new SQLiteConnection(connectString))
             {
                 SQLiteCommand comm = new SQLiteCommand(sqlCommandText, conn);
-                comm.Parameters.AddWithValue("@UserName", user.Name);
+                comm.Parameters.AddWithValue("@UserName", user.LoginName);
                 conn.Open();
                 comm.ExecuteNonQuery();
             }

@@ -12,6 +12,223 @@ namespace SurveillanceSystem.Helper
     {
         #region 用户管理
         /// <summary>
+        /// The login lookup: null when no user has this login name. The user comes with its
+        /// Popedom and its Option.
+        /// </summary>
+        public static User GetUser(string loginName)
+        {
+            return GetUser(loginName, connectString);
+        }
+
+        /// <summary>
+        /// Reads the User and Popedom rows from the given file; the Option always comes from
+        /// Database.db, which is where the main window saves it.
+        /// </summary>
+        internal static User GetUser(string loginName, string connectionString)
+        {
+            string sqlString = "SELECT * FROM User WHERE LoginName = @LoginName";
+            SQLiteDataAdapter selectAdapter = new SQLiteDataAdapter(sqlString, connectionString);
+            selectAdapter.SelectCommand.Parameters.AddWithValue("@LoginName", loginName);
+            return GetUser(selectAdapter, connectionString);
+        }
+
+        public static User GetUser(int userID)
+        {
+            string sqlString = "SELECT * FROM User WHERE ID = @ID";
+            SQLiteDataAdapter selectAdapter = new SQLiteDataAdapter(sqlString, connectString);
+            selectAdapter.SelectCommand.Parameters.AddWithValue("@ID", userID);
+            return GetUser(selectAdapter, connectString);
+        }
+
+        private static User GetUser(SQLiteDataAdapter selectAdapter, string connectionString)
+        {
+            ObservableCollection<User> users = GetUsers(selectAdapter, connectionString);
+            if (users.Count == 0)
+            {
+                return null;
+            }
+            // GetOption stores a default Option the first time a user is read.
+            users[0].MyOption = GetOption(users[0]);
+            return users[0];
+        }
+
+        /// <summary>
+        /// Every user, each with its Popedom but without its Option.
+        /// </summary>
+        public static ObservableCollection<User> GetUsers()
+        {
+            SQLiteDataAdapter selectAdapter = new SQLiteDataAdapter("SELECT * FROM User", connectString);
+            return GetUsers(selectAdapter, connectString);
+        }
+
+        private static ObservableCollection<User> GetUsers(SQLiteDataAdapter selectAdapter, string connectionString)
+        {
+            DataTable selectTable = new DataTable();
+            selectAdapter.Fill(selectTable);
+            ObservableCollection<User> users = new ObservableCollection<User>();
+            foreach (DataRow row in selectTable.Rows)
+            {
+                int id = int.Parse(row["ID"].ToString());
+                string loginName = row["LoginName"].ToString();
+                string password = row["Password"].ToString();
+                string name = row["Name"].ToString();
+                SexType sex = (SexType)int.Parse(row["Sex"].ToString());
+                string information = row["Information"].ToString();
+                string systemDirectory = row["SystemDirectory"].ToString();
+                Popedom popedom = GetPopedom(int.Parse(row["PopedomID"].ToString()), connectionString);
+                FaceStyleEnum faceStyle = (FaceStyleEnum)int.Parse(row["FaceStyleNo"].ToString());
+                users.Add(new User(id, loginName, password, name, sex, information, systemDirectory, popedom, faceStyle));
+            }
+            return users;
+        }
+
+        /// <summary>
+        /// Stores the user with its Popedom and gives it the reserved EmptyTemplate and
+        /// AllDayTemplate schedule templates, which the video program and arming of its channels
+        /// start from. The user gets its new ID.
+        /// </summary>
+        public static void AddUser(User user)
+        {
+            AddPopedom(user.Popedom);
+
+            string sqlString = @"INSERT INTO User
+                (LoginName, Password, Name, Sex, Information, SystemDirectory, PopedomID, FaceStyleNo)
+                VALUES
+                (@LoginName, @Password, @Name, @Sex, @Information, @SystemDirectory, @PopedomID, @FaceStyleNo)";
+            using (SQLiteConnection conn = new SQLiteConnection(connectString))
+            {
+                SQLiteCommand command = new SQLiteCommand(sqlString, conn);
+                AddUserParameters(command, user);
+                command.Parameters.AddWithValue("@FaceStyleNo", (int)user.FaceStyleNo);
+                conn.Open();
+                command.ExecuteNonQuery();
+            }
+            user.ID = GetInsertedID("User", connectString);
+
+            ScheduleTemplate emptyTemplate = new ScheduleTemplate(user.ID);
+            emptyTemplate.Name = "EmptyTemplate";
+            AddScheduleTemplate(emptyTemplate);
+
+            // The first period of the all-day template runs 00:00-24:00; the others stay empty.
+            ScheduleTemplate allDayTemplate = new ScheduleTemplate(user.ID);
+            allDayTemplate.Name = "AllDayTemplate";
+            allDayTemplate.Period1.EndHour = 24;
+            AddScheduleTemplate(allDayTemplate);
+        }
+
+        /// <summary>
+        /// Writes the edited user over the stored one's row, with its Popedom. The face style is
+        /// left as stored: the copy the user manager edits does not carry it, and the options
+        /// window saves it through UpdateUserFaceStyle.
+        /// </summary>
+        public static void UpdateUser(User user, User storedUser)
+        {
+            string sqlString = @"UPDATE User SET
+                LoginName = @LoginName, Password = @Password, Name = @Name, Sex = @Sex, Information = @Information,
+                SystemDirectory = @SystemDirectory, PopedomID = @PopedomID
+                WHERE ID = @ID";
+            using (SQLiteConnection conn = new SQLiteConnection(connectString))
+            {
+                SQLiteCommand command = new SQLiteCommand(sqlString, conn);
+                AddUserParameters(command, user);
+                command.Parameters.AddWithValue("@ID", storedUser.ID);
+                conn.Open();
+                command.ExecuteNonQuery();
+            }
+            UpdatePopedom(user.Popedom);
+        }
+
+        private static void AddUserParameters(SQLiteCommand command, User user)
+        {
+            command.Parameters.AddWithValue("@LoginName", user.LoginName);
+            command.Parameters.AddWithValue("@Password", user.Password);
+            command.Parameters.AddWithValue("@Name", user.Name);
+            command.Parameters.AddWithValue("@Sex", (int)user.Sex);
+            command.Parameters.AddWithValue("@Information", user.Information);
+            command.Parameters.AddWithValue("@SystemDirectory", user.SystemDirectory);
+            command.Parameters.AddWithValue("@PopedomID", user.Popedom.ID);
+        }
+
+        /// <summary>
+        /// Null when no Popedom has this ID.
+        /// </summary>
+        private static Popedom GetPopedom(int id, string connectionString)
+        {
+            DataRow row = GetRow("Popedom", id, connectionString);
+            if (row == null)
+            {
+                return null;
+            }
+            return new Popedom(id,
+                Convert.ToBoolean(row["DeviceManage"].ToString()),
+                Convert.ToBoolean(row["SystemConfig"].ToString()),
+                Convert.ToBoolean(row["RecordVideoConfig"].ToString()),
+                Convert.ToBoolean(row["DeviceConfig"].ToString()),
+                Convert.ToBoolean(row["MapConfig"].ToString()),
+                Convert.ToBoolean(row["TaskScheduleConfig"].ToString()),
+                Convert.ToBoolean(row["DecodeCardConfig"].ToString()),
+                Convert.ToBoolean(row["PtzControl"].ToString()),
+                Convert.ToBoolean(row["AlarmVideoRecordConfig"].ToString()),
+                Convert.ToBoolean(row["UserConfig"].ToString()),
+                Convert.ToBoolean(row["AlarmConfig"].ToString()),
+                Convert.ToBoolean(row["Decoder"].ToString()),
+                Convert.ToBoolean(row["SoftDecodeServer"].ToString()),
+                Convert.ToBoolean(row["ExpandScreenManage"].ToString()));
+        }
+
+        private static void AddPopedom(Popedom popedom)
+        {
+            string sqlString = @"INSERT INTO Popedom
+                (DeviceManage, SystemConfig, RecordVideoConfig, DeviceConfig, MapConfig, TaskScheduleConfig, DecodeCardConfig,
+                PtzControl, AlarmVideoRecordConfig, UserConfig, AlarmConfig, Decoder, SoftDecodeServer, ExpandScreenManage)
+                VALUES
+                (@DeviceManage, @SystemConfig, @RecordVideoConfig, @DeviceConfig, @MapConfig, @TaskScheduleConfig, @DecodeCardConfig,
+                @PtzControl, @AlarmVideoRecordConfig, @UserConfig, @AlarmConfig, @Decoder, @SoftDecodeServer, @ExpandScreenManage)";
+            ExecutePopedomCommand(sqlString, popedom);
+            popedom.ID = GetInsertedID("Popedom", connectString);
+        }
+
+        private static void UpdatePopedom(Popedom popedom)
+        {
+            string sqlString = @"UPDATE Popedom SET
+                DeviceManage = @DeviceManage, SystemConfig = @SystemConfig, RecordVideoConfig = @RecordVideoConfig,
+                DeviceConfig = @DeviceConfig, MapConfig = @MapConfig, TaskScheduleConfig = @TaskScheduleConfig,
+                DecodeCardConfig = @DecodeCardConfig, PtzControl = @PtzControl, AlarmVideoRecordConfig = @AlarmVideoRecordConfig,
+                UserConfig = @UserConfig, AlarmConfig = @AlarmConfig, Decoder = @Decoder, SoftDecodeServer = @SoftDecodeServer,
+                ExpandScreenManage = @ExpandScreenManage
+                WHERE ID = @ID";
+            ExecutePopedomCommand(sqlString, popedom);
+        }
+
+        /// <summary>
+        /// Rights are stored as the text bool.ToString() writes, which GetPopedom reads back.
+        /// </summary>
+        private static void ExecutePopedomCommand(string sqlString, Popedom popedom)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection(connectString))
+            {
+                SQLiteCommand command = new SQLiteCommand(sqlString, conn);
+                command.Parameters.AddWithValue("@DeviceManage", popedom.DeviceManage.ToString());
+                command.Parameters.AddWithValue("@SystemConfig", popedom.SystemConfig.ToString());
+                command.Parameters.AddWithValue("@RecordVideoConfig", popedom.RecordVideoConfig.ToString());
+                command.Parameters.AddWithValue("@DeviceConfig", popedom.DeviceConfig.ToString());
+                command.Parameters.AddWithValue("@MapConfig", popedom.MapConfig.ToString());
+                command.Parameters.AddWithValue("@TaskScheduleConfig", popedom.TaskScheduleConfig.ToString());
+                command.Parameters.AddWithValue("@DecodeCardConfig", popedom.DecodeCardConfig.ToString());
+                command.Parameters.AddWithValue("@PtzControl", popedom.PtzControl.ToString());
+                command.Parameters.AddWithValue("@AlarmVideoRecordConfig", popedom.AlarmVideoRecordConfig.ToString());
+                command.Parameters.AddWithValue("@UserConfig", popedom.UserConfig.ToString());
+                command.Parameters.AddWithValue("@AlarmConfig", popedom.AlarmConfig.ToString());
+                command.Parameters.AddWithValue("@Decoder", popedom.Decoder.ToString());
+                command.Parameters.AddWithValue("@SoftDecodeServer", popedom.SoftDecodeServer.ToString());
+                command.Parameters.AddWithValue("@ExpandScreenManage", popedom.ExpandScreenManage.ToString());
+                command.Parameters.AddWithValue("@ID", popedom.ID);
+                conn.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
         /// Removes a user and everything recorded under them. Each statement opens its own
         /// connection and commits on its own, so an exception partway through leaves the earlier
         /// deletes in place. Child rows go first in every group, because their keys are read from
@@ -264,14 +481,14 @@ namespace SurveillanceSystem.Helper
             } 
 
 
-            // Logs carry the user name, not the user ID, so they are matched by name. A parameter
+            // Logs carry the login name, not the user ID, so they are matched by it. A parameter
             // keeps quotes in the name from breaking the SQL. A null name becomes an empty string,
             // so only logs with an empty user name are removed in that case.
             queryString = "DELETE FROM Log WHERE UserName = @UserName";
             using (SQLiteConnection mySqlConnect = new SQLiteConnection(connectString))
             {
                 myCommand = new SQLiteCommand(queryString, mySqlConnect);
-                myCommand.Parameters.AddWithValue("@UserName", user.Name ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@UserName", user.LoginName ?? string.Empty);
                 mySqlConnect.Open();
                 myCommand.ExecuteNonQuery();
             } 

@@ -13,7 +13,7 @@ namespace SurveillanceSystem.Helper
     /// <summary>
     /// SQLite数据库操作器
     /// </summary>
-    internal static partial class Nat_SQLiteDatabaseHelper
+    internal static partial class SQLiteDatabaseHelper
     {
         #region 1 ArmingProgram表操作
 
