@@ -11,8 +11,7 @@ using System.Windows.Threading;
 
 using SurveillanceSystem.Controls;
 using SurveillanceSystem.Helper;
-using SurveillanceSystem.Helper.DHSdkFunction;
-using SurveillanceSystem.Helper.HKSdkFunction;
+using static SurveillanceSystem.Helper.HKSdkFunction;
 using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;
 using SurveillanceSystem.Views;
@@ -338,10 +337,10 @@ namespace SurveillanceSystem.ViewModels
                         alarmTypeValue = AlarmType.VideoShading;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_MOTIONDETECT:
-                        alarmTypeValue = AlarmType.Other;
+                        alarmTypeValue = AlarmType.DynamicDetection;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_HDTEMPHIGH:
-                        alarmTypeValue = AlarmType.DynamicDetection;
+                        alarmTypeValue = AlarmType.Other;
                         break;
                     case (int)TALDARENAlarmTypeValue.TALDAREN_ALARM_HDDAPPEAR:
                         alarmTypeValue = AlarmType.OutsideAlarm;
@@ -410,14 +409,14 @@ namespace SurveillanceSystem.ViewModels
                 {
                     // alarmChannelNumber stays -1 when channelInfo matches no known channel value.
                     // The > 0 test then leaves alarmInput null.
-                    if (alarmDevice.AlarmInputs != null && alarmChannelNumber < alarmDevice.AlarmInputs.Count && alarmChannelNumber > 0)
+                    if (alarmDevice.AlarmInputs != null && alarmChannelNumber <= alarmDevice.AlarmInputs.Count && alarmChannelNumber > 0)
                     {
                         alarmInput = alarmDevice.AlarmInputs[alarmChannelNumber - 1];
                     }
                 }
                 else
                 {
-                    if (alarmDevice.Channels != null && alarmChannelNumber < alarmDevice.Channels.Count && alarmChannelNumber > 0)
+                    if (alarmDevice.Channels != null && alarmChannelNumber <= alarmDevice.Channels.Count && alarmChannelNumber > 0)
                     {
                         alarmChannel = alarmDevice.Channels[alarmChannelNumber - 1];
                     }
@@ -486,10 +485,10 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                // An index outside 1 to Count-1 leaves alarmChannel null. The
+                                // An index outside 1 to Count leaves alarmChannel null. The
                                 // alarm is still built and verified with only the device and type
                                 // set.
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -504,7 +503,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -519,7 +518,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -539,7 +538,7 @@ namespace SurveillanceSystem.ViewModels
                                             break;
                                         }
                                     }
-                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                     {
                                         alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                     }
@@ -548,15 +547,15 @@ namespace SurveillanceSystem.ViewModels
                                 else
                                 {
                                     // Here AlarmInputs is read before the null check below, so
-                                    // this path requires AlarmInputs to be non-null. A number at
-                                    // or past Count exits with the type still None, and the alarm
+                                    // this path requires AlarmInputs to be non-null. A number past
+                                    // Count exits with the type still None, and the alarm
                                     // is still verified.
-                                    if (struAlarmInfo.dwAlarmInputNumber >= alarmDevice.AlarmInputs.Count)
+                                    if (struAlarmInfo.dwAlarmInputNumber > alarmDevice.AlarmInputs.Count)
                                     {
                                         break;
                                     }
                                     alarmType = AlarmType.OutsideAlarm;
-                                    if (alarmDevice.AlarmInputs != null && struAlarmInfo.dwAlarmInputNumber > 0 && struAlarmInfo.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                    if (alarmDevice.AlarmInputs != null && struAlarmInfo.dwAlarmInputNumber > 0 && struAlarmInfo.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                     {
                                         alarmInput = alarmDevice.AlarmInputs[struAlarmInfo.dwAlarmInputNumber - 1];
                                     }
@@ -581,7 +580,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -596,7 +595,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -611,7 +610,7 @@ namespace SurveillanceSystem.ViewModels
                                         break;
                                     }
                                 }
-                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                 {
                                     alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                 }
@@ -629,15 +628,15 @@ namespace SurveillanceSystem.ViewModels
                                             break;
                                         }
                                     }
-                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                                    if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                                     {
                                         alarmChannel = alarmDevice.Channels[channelNumber - 1];
                                     }
                                 }
-                                else if (struAlarmInfoV30.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                else if (struAlarmInfoV30.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                 {
                                     alarmType = AlarmType.OutsideAlarm;
-                                    if (alarmDevice.AlarmInputs != null && struAlarmInfoV30.dwAlarmInputNumber > 0 && struAlarmInfoV30.dwAlarmInputNumber < alarmDevice.AlarmInputs.Count)
+                                    if (alarmDevice.AlarmInputs != null && struAlarmInfoV30.dwAlarmInputNumber > 0 && struAlarmInfoV30.dwAlarmInputNumber <= alarmDevice.AlarmInputs.Count)
                                     {
                                         alarmInput = alarmDevice.AlarmInputs[struAlarmInfoV30.dwAlarmInputNumber - 1];
                                     }
@@ -685,7 +684,7 @@ namespace SurveillanceSystem.ViewModels
                 Marshal.Copy(pBuf, buffer, 0, dwBufLen);
                 switch (lCommand)
                 {
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_MOTION:
+                    case (int)DHSdkFunction.AlarmType.DH_MOTION_ALARM_EX:
                         alarmType = AlarmType.DynamicDetection;
                         // The buffer is read as one byte per channel. The first byte equal to 1
                         // gives a 1-based channel number, so byte index 0 is channel 1. When no
@@ -698,16 +697,15 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        // The number must be above zero and strictly below Channels.Count to be
-                        // used. For example, with 16 channels only numbers 1 to 15 select a
-                        // channel. Any other value leaves alarmChannel null, but the alarm is
+                        // The number must be above zero and at most Channels.Count to be
+                        // used. Any other value leaves alarmChannel null, but the alarm is
                         // still raised.
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_VIDEOLOST:
+                    case (int)DHSdkFunction.AlarmType.DH_VIDEOLOST_ALARM_EX:
                         alarmType = AlarmType.VideoLoss;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
@@ -717,12 +715,12 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_BLIND:
+                    case (int)DHSdkFunction.AlarmType.DH_SHELTER_ALARM_EX:
                         alarmType = AlarmType.VideoShading;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
@@ -732,12 +730,12 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
                         break;
-                    case (int)DHSdkAlarmTypeValue.DH_ALARM_ALARM_EX2:
+                    case (int)DHSdkFunction.AlarmType.DH_ALARM_ALARM_EX:
                         alarmType = AlarmType.OutsideAlarm;
                         for (int i = 0; i < buffer.Length; ++i)
                         {
@@ -747,9 +745,9 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        // External alarms map to AlarmInputs, using the same 1-based, below-Count
+                        // External alarms map to AlarmInputs, using the same 1-based, up-to-Count
                         // rule as channels.
-                        if (alarmDevice.AlarmInputs != null && channelNumber > 0 && channelNumber < alarmDevice.AlarmInputs.Count)
+                        if (alarmDevice.AlarmInputs != null && channelNumber > 0 && channelNumber <= alarmDevice.AlarmInputs.Count)
                         {
                             alarmInput = alarmDevice.AlarmInputs[channelNumber - 1];
                         }
@@ -764,7 +762,7 @@ namespace SurveillanceSystem.ViewModels
                                 break;
                             }
                         }
-                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber < alarmDevice.Channels.Count)
+                        if (alarmDevice.Channels != null && channelNumber > 0 && channelNumber <= alarmDevice.Channels.Count)
                         {
                             alarmChannel = alarmDevice.Channels[channelNumber - 1];
                         }
