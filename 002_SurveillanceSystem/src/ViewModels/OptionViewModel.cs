@@ -89,7 +89,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 this.setNatServer = value;
                 AppConfigHelper.SetValue("SetSimplyServerAddress", SetNatServer);
-                OnPropertyChanged("SsetNatServer");
+                OnPropertyChanged("SetNatServer");
             }
         }
 
@@ -99,7 +99,7 @@ namespace SurveillanceSystem.ViewModels
             set {
                 this.setNatServerPort = value;
                 AppConfigHelper.SetValue("SetSimplyServerPort", SetNatServerPort);
-                OnPropertyChanged("SsetNatServerPort");
+                OnPropertyChanged("SetNatServerPort");
             }
         }
         public string SetNatDvrPort
@@ -108,7 +108,7 @@ namespace SurveillanceSystem.ViewModels
             set {
                 this.setNatDvrPort = value;
                 AppConfigHelper.SetValue("SetSimplyDvrPort", SetNatDvrPort);
-                OnPropertyChanged("SsetNatDvrPort");
+                OnPropertyChanged("SetNatDvrPort");
             }
         }
         public string SetNatUserName

@@ -27,7 +27,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 setNatServer = value;
                 AppConfigHelper.SetValue("SetSimplyServerAddress", SetNatServer);
-                OnPropertyChanged("SsetNatServer");
+                OnPropertyChanged("SetNatServer");
             }
         }
 
@@ -43,7 +43,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 setNatServerPort = value;
                 AppConfigHelper.SetValue("SetSimplyServerPort", SetNatServerPort);
-                OnPropertyChanged("SsetNatServerPort");
+                OnPropertyChanged("SetNatServerPort");
             }
         }
 
@@ -59,7 +59,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 setNatDvrPort = value;
                 AppConfigHelper.SetValue("SetSimplyDvrPort", SetNatDvrPort);
-                OnPropertyChanged("SsetNatDvrPort");
+                OnPropertyChanged("SetNatDvrPort");
             }
         }
 
@@ -214,7 +214,7 @@ namespace SurveillanceSystem.ViewModels
             set
             {
                 dnsLoginName = value;
-                if (IsSavePassword)
+                if (IsSavePasswordNat)
                 {
                     AppConfigHelper.SetValue("TempID", DnsLoginName);
                 }
@@ -232,7 +232,7 @@ namespace SurveillanceSystem.ViewModels
             set
             {
                 dnsLoginPassword = value;
-                if (IsSavePassword)
+                if (IsSavePasswordNat)
                 {
                     AppConfigHelper.SetValue("TempPassword", DnsLoginPassword);
                 }
@@ -586,7 +586,7 @@ namespace SurveillanceSystem.ViewModels
                             Password = string.Empty;
 
                             Window loginView = parameters[0] as Window;
-                            MainView mainView = new MainView(user, loginView);
+                            mainView = new MainView(user, loginView);
                             IsStartConnecting = true;
                         }
                         else
