@@ -219,21 +219,18 @@ namespace SurveillanceSystem.ViewModels
         private void OpenMenu(List<object> parameters)
         {
             Button button = parameters[0] as Button;
-            ContextMenu cm = new ContextMenu();
-            cm.Style = (Style)Application.Current.FindResource("ContextMenuStyle");
-
-            MenuItem deviceManagerMenuItem = NewMenuItem("Device Manager", OpenDeviceManagerWindowCommand, null);
-            deviceManagerMenuItem.IsEnabled = LoginUser.Popedom.DeviceManage;
-            cm.Items.Add(deviceManagerMenuItem);
-            MenuItem userManagerMenuItem = NewMenuItem((string)Application.Current.FindResource("String_UserManagement"), OpenUserManagerWindowCommand, null);
-            userManagerMenuItem.IsEnabled = LoginUser.Popedom.UserConfig;
-            cm.Items.Add(userManagerMenuItem);
-            cm.Items.Add(NewMenuItem("Log Query", OpenQueryingLogWindowCommand, null));
-            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_ModifyPassword"), OpenModifyPasswordWindowCommand, null));
+            ContextMenu cm = NewContextMenu();
+            // Items the user has no right to are shown disabled, as the device menu does with its
+            // config item.
+            // In the simple mode the same item adds a device by its network ID.
+            string deviceManagerHeader = IsUseSimplyOperateMode ? "Add Device" : "Device Manager";
+            cm.Items.Add(NewMenuItem(deviceManagerHeader, OpenDeviceManagerWindowCommand, null, LoginUser.Popedom.DeviceManage));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_UserManagement"), OpenUserManagerWindowCommand, null, LoginUser.Popedom.UserConfig));
+            cm.Items.Add(NewMenuItem("Log Query", OpenQueryingLogWindowCommand, null, true));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_ModifyPassword"), OpenModifyPasswordWindowCommand, null, true));
             cm.Items.Add(new Separator());
-            cm.Items.Add(NewMenuItem("Lock", LockWindowCommand, null));
-            cm.Items.Add(NewMenuItem("About", DisplayVersionInfoCommand, null));
-
+            cm.Items.Add(NewMenuItem("Lock", LockWindowCommand, null, true));
+            cm.Items.Add(NewMenuItem("About", DisplayVersionInfoCommand, null, true));
             OpenMenuOnButton(button, cm);
         }
 
@@ -241,28 +238,15 @@ namespace SurveillanceSystem.ViewModels
         private void OpenSystemConfigMenu(List<object> parameters)
         {
             Button button = parameters[0] as Button;
-            ContextMenu cm = new ContextMenu();
-            cm.Style = (Style)Application.Current.FindResource("ContextMenuStyle");
-
-            MenuItem optionMenuItem = NewMenuItem("Options", OpenOptionWindowCommand, null);
-            optionMenuItem.IsEnabled = LoginUser.Popedom.SystemConfig;
-            cm.Items.Add(optionMenuItem);
-            MenuItem alarmConfigMenuItem = NewMenuItem((string)Application.Current.FindResource("String_AlarmConfig"), OpenAlarmConfigWindowCommand, null);
-            alarmConfigMenuItem.IsEnabled = LoginUser.Popedom.AlarmConfig;
-            cm.Items.Add(alarmConfigMenuItem);
-            MenuItem videoProgramConfigMenuItem = NewMenuItem((string)Application.Current.FindResource("String_VideoProgramConfig"), OpenVideoProgramConfigWindowCommand, null);
-            videoProgramConfigMenuItem.IsEnabled = LoginUser.Popedom.RecordVideoConfig;
-            cm.Items.Add(videoProgramConfigMenuItem);
-            MenuItem mapConfigMenuItem = NewMenuItem((string)Application.Current.FindResource("String_MapConfig"), OpenMapConfigWindowCommand, null);
-            mapConfigMenuItem.IsEnabled = LoginUser.Popedom.MapConfig;
-            cm.Items.Add(mapConfigMenuItem);
+            ContextMenu cm = NewContextMenu();
+            cm.Items.Add(NewMenuItem("Options", OpenOptionWindowCommand, null, LoginUser.Popedom.SystemConfig));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_AlarmConfig"), OpenAlarmConfigWindowCommand, null, LoginUser.Popedom.AlarmConfig));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_VideoProgramConfig"), OpenVideoProgramConfigWindowCommand, null, LoginUser.Popedom.RecordVideoConfig));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_MapConfig"), OpenMapConfigWindowCommand, null, LoginUser.Popedom.MapConfig));
             cm.Items.Add(new Separator());
-            MenuItem dvrTimingMenuItem = NewMenuItem((string)Application.Current.FindResource("String_TimingMsgCaption"), OpenDvrTimingParameterSetWindowCommand, null);
-            dvrTimingMenuItem.IsEnabled = LoginUser.Popedom.SystemConfig;
-            cm.Items.Add(dvrTimingMenuItem);
-            cm.Items.Add(NewMenuItem("Sync All Devices Now", StartAllDeviceTimingTaskCommand, null));
-            cm.Items.Add(NewMenuItem("Start Device Polling", StartPollingDevicesCommand, null));
-
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_TimingMsgCaption"), OpenDvrTimingParameterSetWindowCommand, null, LoginUser.Popedom.SystemConfig));
+            cm.Items.Add(NewMenuItem("Sync All Devices Now", StartAllDeviceTimingTaskCommand, null, true));
+            cm.Items.Add(NewMenuItem("Start Device Polling", StartPollingDevicesCommand, null, true));
             OpenMenuOnButton(button, cm);
         }
 
@@ -271,34 +255,29 @@ namespace SurveillanceSystem.ViewModels
         {
             Button button = parameters[0] as Button;
             MainPlayViewModel mainPlayViewModel = this.MainPlayFrame.DataContext as MainPlayViewModel;
-            ContextMenu cm = new ContextMenu();
-            cm.Style = (Style)Application.Current.FindResource("ContextMenuStyle");
-
-            MenuItem taskScheduleMenuItem = NewMenuItem((string)Application.Current.FindResource("String_ScheduledTasksConfig"), OpenTaskScheduleWindowCommand, null);
-            taskScheduleMenuItem.IsEnabled = LoginUser.Popedom.TaskScheduleConfig;
-            cm.Items.Add(taskScheduleMenuItem);
+            ContextMenu cm = NewContextMenu();
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_ScheduledTasksConfig"), OpenTaskScheduleWindowCommand, null, LoginUser.Popedom.TaskScheduleConfig));
             cm.Items.Add(new Separator());
             // The run handlers read the task or schedule at index 0 and the main play view model
             // at index 1. The running one is shown checked.
             foreach (SurveillanceTask surveillanceTask in SurveillanceTasks)
             {
-                MenuItem runTaskMenuItem = NewMenuItem(surveillanceTask.Name, RunSurveillanceTaskCommand, new List<object>() { surveillanceTask, mainPlayViewModel });
+                MenuItem runTaskMenuItem = NewMenuItem(surveillanceTask.Name, RunSurveillanceTaskCommand, new List<object>() { surveillanceTask, mainPlayViewModel }, true);
                 runTaskMenuItem.IsChecked = RunningSurveillanceTask == surveillanceTask;
                 cm.Items.Add(runTaskMenuItem);
             }
             cm.Items.Add(new Separator());
             foreach (SurveillanceSchedule surveillanceSchedule in SurveillanceSchedules)
             {
-                MenuItem runScheduleMenuItem = NewMenuItem(surveillanceSchedule.Name, RunSurveillanceScheduleCommand, new List<object>() { surveillanceSchedule, mainPlayViewModel });
+                MenuItem runScheduleMenuItem = NewMenuItem(surveillanceSchedule.Name, RunSurveillanceScheduleCommand, new List<object>() { surveillanceSchedule, mainPlayViewModel }, true);
                 runScheduleMenuItem.IsChecked = RunningSurveillanceSchedule == surveillanceSchedule;
                 cm.Items.Add(runScheduleMenuItem);
             }
             cm.Items.Add(new Separator());
-            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_Pause"), PauseRunningSurveillanceTaskOrScheduleCommand, null));
-            cm.Items.Add(NewMenuItem("Continue", ContinueRunningSurveillanceTaskOrScheduleCommand, null));
-            cm.Items.Add(NewMenuItem("Stop Task", StopRunSurveillanceTaskCommand, null));
-            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_StopScheduledTasksProgram"), StopRunSurveillanceScheduleCommand, null));
-
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_Pause"), PauseRunningSurveillanceTaskOrScheduleCommand, null, true));
+            cm.Items.Add(NewMenuItem("Continue", ContinueRunningSurveillanceTaskOrScheduleCommand, null, true));
+            cm.Items.Add(NewMenuItem("Stop Task", StopRunSurveillanceTaskCommand, null, true));
+            cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_StopScheduledTasksProgram"), StopRunSurveillanceScheduleCommand, null, true));
             OpenMenuOnButton(button, cm);
         }
 
@@ -306,40 +285,44 @@ namespace SurveillanceSystem.ViewModels
         private void OpenDevicePollingErrorList(List<object> parameters)
         {
             Button button = parameters[0] as Button;
-            ContextMenu cm = new ContextMenu();
-            cm.Style = (Style)Application.Current.FindResource("ContextMenuStyle");
+            ContextMenu cm = NewContextMenu();
             foreach (DevicePolling devicePolling in PollingInfosReport)
             {
-                cm.Items.Add(NewMenuItem(devicePolling.DvrName + "    " + devicePolling.DvrIp, null, null));
+                cm.Items.Add(NewMenuItem(devicePolling.DvrName + "    " + devicePolling.DvrIp, null, null, true));
             }
             if (PollingInfosReport.Count == 0)
             {
-                MenuItem noneMenuItem = NewMenuItem((string)Application.Current.FindResource("String_Null"), null, null);
-                noneMenuItem.IsEnabled = false;
-                cm.Items.Add(noneMenuItem);
+                cm.Items.Add(NewMenuItem((string)Application.Current.FindResource("String_Null"), null, null, false));
             }
-
             OpenMenuOnButton(button, cm);
         }
 
         /// <summary>
-        /// One item of the menus built above, in the menu item style, with its command and the
-        /// list its handler reads.
+        /// The menus above are rebuilt on every click, as SelectRealTimeAndFluentLevel does, so
+        /// they show the state at the moment of the click.
         /// </summary>
-        private MenuItem NewMenuItem(string header, ICommand command, List<object> commandParameter)
+        private ContextMenu NewContextMenu()
+        {
+            ContextMenu cm = new ContextMenu();
+            cm.Style = (Style)Application.Current.FindResource("ContextMenuStyle");
+            return cm;
+        }
+
+        /// <summary>
+        /// One item of those menus, in the menu item style, with its command and the list its
+        /// handler reads.
+        /// </summary>
+        private MenuItem NewMenuItem(string header, ICommand command, List<object> commandParameter, bool isEnabled)
         {
             MenuItem menuItem = new MenuItem();
             menuItem.Style = (Style)Application.Current.FindResource("MenuItemStyle");
             menuItem.Header = header;
             menuItem.Command = command;
             menuItem.CommandParameter = commandParameter;
+            menuItem.IsEnabled = isEnabled;
             return menuItem;
         }
 
-        /// <summary>
-        /// The menu is rebuilt on every click, as SelectRealTimeAndFluentLevel does, so it shows
-        /// the state at the moment of the click.
-        /// </summary>
         private void OpenMenuOnButton(Button button, ContextMenu cm)
         {
             button.ContextMenu = cm;
