@@ -66,8 +66,8 @@ namespace SurveillanceSystem.ViewModels
             BackgroundWorker deinitializeResourceBackgroundWorker = new BackgroundWorker();
             deinitializeResourceBackgroundWorker.DoWork += new DoWorkEventHandler(DeinitializeResourceBackgroundWorker_DoWork);
             deinitializeResourceBackgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(DeinitializeResourceBackgroundWorker_RunWorkerCompleted);
-            // Handlers run in the order they were added, so the window closes after the login
-            // window, if any, has been shown.
+            // Handlers run in the order they were added, and the login window is modal, so the
+            // window closes only once the login window, if any, has been closed again.
             deinitializeResourceBackgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(CloseMainViewBackgroundWorker_RunWorkerCompleted);
             deinitializeResourceBackgroundWorker.RunWorkerAsync();
         }
