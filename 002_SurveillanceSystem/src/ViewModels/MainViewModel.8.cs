@@ -763,7 +763,7 @@ namespace SurveillanceSystem.ViewModels
             List<object> objs = e.Argument as List<object>;
             PlayViewModel pvm = objs[0] as PlayViewModel;
             Cruise cruise = objs[1] as Cruise;
-            while (pvm.IsCruising == true || pvm.Pi != null)
+            while (pvm.IsCruising == true && pvm.Pi != null)
             {
                 foreach (CruiseItem item in cruise.CruiseItems)
                 {
