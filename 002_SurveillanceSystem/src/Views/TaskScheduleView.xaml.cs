@@ -39,5 +39,21 @@ namespace SurveillanceSystem.Views
 
             viewModel.DateTimePickerValueChangedCommand.Execute(parameters);
         }
+
+        /// <summary>
+        /// Forwards the task item selection together with the picker's host, so the view model can
+        /// show the selected item's start time in the picker.
+        /// </summary>
+        private void TaskListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // The command expects the WindowsFormsHost at index 0 and the event args at index 1.
+            List<object> parameters = new List<object>();
+            parameters.Add(DateTimePickerWFH);
+            parameters.Add(e);
+
+            TaskScheduleViewModel viewModel = this.DataContext as TaskScheduleViewModel;
+
+            viewModel.TaskListViewSelectionChangedCommand.Execute(parameters);
+        }
     }
 }
