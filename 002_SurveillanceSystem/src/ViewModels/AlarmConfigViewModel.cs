@@ -312,6 +312,16 @@ namespace SurveillanceSystem.ViewModels
                 this.PresetPointCollection.Add((i + 1).ToString());
             }
 
+            // The linkage window list holds the two labels that LinkageWindowNoIntStringConverter
+            // turns into -1 and 0, then the 64 play frames "1" through "64".
+            this.WindowNoCollection = new ObservableCollection<string>();
+            this.WindowNoCollection.Add((string)Application.Current.FindResource("String_Automatic"));
+            this.WindowNoCollection.Add(str);
+            for (int i = 0; i < 64; i++)
+            {
+                this.WindowNoCollection.Add((i + 1).ToString());
+            }
+
             this.SelectedTabItemIndex = 0;
             this.DeviceTreeViewSelectedItem = null;
 
