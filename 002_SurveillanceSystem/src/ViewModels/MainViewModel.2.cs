@@ -741,6 +741,9 @@ namespace SurveillanceSystem.ViewModels
             LoginUser = loginUser;//Pass the user from previous View to MainView
             MyMainView = mainView;//Store the current logined MainView that if is need to show/hide when have to edit nvrs
             MainPlayFrame = mainPlayFrame;//Pass current mainPlayFrame to the ViewModel
+            // The play frame control selects its first frame before it is placed in this window,
+            // so that selection is taken over here.
+            SelectedPlayFrame = (mainPlayFrame.DataContext as MainPlayViewModel).SelectedPlayFrame;
             MyLoginView = myloginview;
 
             OtherVisibility = Visibility.Visible;
