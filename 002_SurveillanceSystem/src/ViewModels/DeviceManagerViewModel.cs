@@ -10,6 +10,7 @@ using SurveillanceSystem.Helper;
 using SurveillanceSystem.Models;
 using SurveillanceSystem.Types;
 using SurveillanceSystem.ValidationRules;
+using SurveillanceSystem.Views;
 
 namespace SurveillanceSystem.ViewModels
 {
@@ -101,9 +102,6 @@ namespace SurveillanceSystem.ViewModels
         #endregion
 
         #region 命令
-        /// <summary>
-        /// 添加设备命令：parameters为密码框、重复密码框、DNS密码框
-        /// </summary>
         private ICommand addDeviceCommand;
         public ICommand AddDeviceCommand
         {
@@ -111,15 +109,12 @@ namespace SurveillanceSystem.ViewModels
             {
                 if (addDeviceCommand == null)
                 {
-                    addDeviceCommand = new DelegateCommand<List<object>>(AddDevice);
+                    addDeviceCommand = new DelegateCommand(AddDevice);
                 }
                 return addDeviceCommand;
             }
         }
 
-        /// <summary>
-        /// 修改设备命令：parameters同添加设备命令
-        /// </summary>
         private ICommand updateDeviceCommand;
         public ICommand UpdateDeviceCommand
         {
@@ -127,7 +122,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 if (updateDeviceCommand == null)
                 {
-                    updateDeviceCommand = new DelegateCommand<List<object>>(UpdateDevice);
+                    updateDeviceCommand = new DelegateCommand(UpdateDevice);
                 }
                 return updateDeviceCommand;
             }
@@ -146,9 +141,6 @@ namespace SurveillanceSystem.ViewModels
             }
         }
 
-        /// <summary>
-        /// 取消命令：parameters同添加设备命令
-        /// </summary>
         private ICommand cancelCommand;
         public ICommand CancelCommand
         {
@@ -156,7 +148,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 if (cancelCommand == null)
                 {
-                    cancelCommand = new DelegateCommand<List<object>>(Cancel);
+                    cancelCommand = new DelegateCommand(Cancel);
                 }
                 return cancelCommand;
             }
@@ -202,24 +194,26 @@ namespace SurveillanceSystem.ViewModels
         /// <summary>
         /// 正常状态下进入添加状态，添加状态下保存新设备
         /// </summary>
-        private void AddDevice(List<object> parameters)
+        private void AddDevice()
         {
             if (State == AddUpdateNormalState.Normal)
             {
                 State = AddUpdateNormalState.Add;
-                SelectedDevice = new Device(LoginUser);
-                SelectedDevice.Name = string.Empty;
-                SelectedDevice.SetLoginDNS = string.Empty;
-                SelectedDevice.DNSPassword = string.Empty;
+                // The device is filled in before it is selected, since its passwords raise no
+                // change and the password boxes read them only when SelectedDevice changes.
+                Device device = new Device(LoginUser);
+                device.Name = string.Empty;
+                device.SetLoginDNS = string.Empty;
+                device.DNSPassword = string.Empty;
                 //默认登录的设备帐号和密码： admin
-                SelectedDevice.UserName = "admin";
-                SelectedDevice.Password = "admin";
-                SelectedDevice.PasswordRepeat = "admin";
-                ShowPasswords(parameters);
+                device.UserName = "admin";
+                device.Password = "admin";
+                device.PasswordRepeat = "admin";
+                SelectedDevice = device;
                 return;
             }
 
-            if (State == AddUpdateNormalState.Add && CheckSelectedDevice(parameters))
+            if (State == AddUpdateNormalState.Add && CheckSelectedDevice())
             {
                 string toolTip = (string)Application.Current.FindResource("String_SureToAddTheDeviceQuestionMark");
                 string title = (string)Application.Current.FindResource("String_Tips");
@@ -228,7 +222,7 @@ namespace SurveillanceSystem.ViewModels
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += AddDeviceBackgroundWorker_DoWork;
                     bw.RunWorkerCompleted += AddDeviceBackgroundWorker_RunWorkerCompleted;
-                    bw.RunWorkerAsync(parameters);
+                    bw.RunWorkerAsync();
                 }
             }
         }
@@ -236,7 +230,7 @@ namespace SurveillanceSystem.ViewModels
         /// <summary>
         /// 正常状态下进入修改状态(先备份)，修改状态下保存
         /// </summary>
-        private void UpdateDevice(List<object> parameters)
+        private void UpdateDevice()
         {
             if (State == AddUpdateNormalState.Normal && SelectedDevice != null)
             {
@@ -244,16 +238,15 @@ namespace SurveillanceSystem.ViewModels
                 // The device is edited in place, since it is the one in the device tree; Cancel
                 // restores the backup.
                 SelectedDevice.Backup();
-                ShowPasswords(parameters);
                 return;
             }
 
-            if (State == AddUpdateNormalState.Update && CheckSelectedDevice(parameters))
+            if (State == AddUpdateNormalState.Update && CheckSelectedDevice())
             {
                 BackgroundWorker bw = new BackgroundWorker();
                 bw.DoWork += UpdateDeviceBackgroundWorker_DoWork;
                 bw.RunWorkerCompleted += UpdateDeviceBackgroundWorker_RunWorkerCompleted;
-                bw.RunWorkerAsync(parameters);
+                bw.RunWorkerAsync();
             }
         }
 
@@ -265,6 +258,20 @@ namespace SurveillanceSystem.ViewModels
                 string title = (string)Application.Current.FindResource("String_Tips");
                 if (MessageBox.Show(toolTip, title, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
+                    // A connected device is logged out first, as the device tree's delete item
+                    // does, through the main window's logout.
+                    if (SelectedDevice.IsConnected)
+                    {
+                        foreach (Window mainView in Application.Current.Windows)
+                        {
+                            if (mainView is MainView)
+                            {
+                                List<object> parameters = new List<object>();
+                                parameters.Add(SelectedDevice);
+                                (mainView.DataContext as MainViewModel).ConnectOrDisconnectDeviceTreeViewItemCommand.Execute(parameters);
+                            }
+                        }
+                    }
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += DeleteDeviceBackgroundWorker_DoWork;
                     bw.RunWorkerCompleted += DeleteDeviceBackgroundWorker_RunWorkerCompleted;
@@ -276,7 +283,7 @@ namespace SurveillanceSystem.ViewModels
         /// <summary>
         /// 取消添加或修改：修改时还原备份
         /// </summary>
-        private void Cancel(List<object> parameters)
+        private void Cancel()
         {
             if (State == AddUpdateNormalState.Add)
             {
@@ -285,9 +292,10 @@ namespace SurveillanceSystem.ViewModels
             else if (State == AddUpdateNormalState.Update)
             {
                 SelectedDevice.Rollback();
+                // The password raises no change of its own, so the bindings re-read the device.
+                OnPropertyChanged("SelectedDevice");
             }
             State = AddUpdateNormalState.Normal;
-            ClearPasswords(parameters);
         }
 
         /// <summary>
@@ -302,36 +310,11 @@ namespace SurveillanceSystem.ViewModels
         }
 
         /// <summary>
-        /// 把设备的密码填入密码框(密码框不能绑定)
-        /// </summary>
-        private void ShowPasswords(List<object> parameters)
-        {
-            (parameters[0] as PasswordBox).Password = SelectedDevice.Password;
-            (parameters[1] as PasswordBox).Password = SelectedDevice.PasswordRepeat;
-            (parameters[2] as PasswordBox).Password = SelectedDevice.DNSPassword;
-        }
-
-        /// <summary>
-        /// 清空密码框
-        /// </summary>
-        private void ClearPasswords(List<object> parameters)
-        {
-            foreach (PasswordBox passwordBox in parameters)
-            {
-                passwordBox.Clear();
-            }
-        }
-
-        /// <summary>
-        /// 取密码框中的密码，检查设备信息：名称不能为空，一般登录时IP必须正确，穿透登录时DNS及其密码不能为空，
+        /// 检查设备信息：名称不能为空，一般登录时IP必须正确，穿透登录时DNS及其密码不能为空，
         /// 用户名不能为空，两次输入的密码必须一致
         /// </summary>
-        private bool CheckSelectedDevice(List<object> parameters)
+        private bool CheckSelectedDevice()
         {
-            SelectedDevice.Password = (parameters[0] as PasswordBox).Password;
-            SelectedDevice.PasswordRepeat = (parameters[1] as PasswordBox).Password;
-            SelectedDevice.DNSPassword = (parameters[2] as PasswordBox).Password;
-
             // The rule is run here on the bound value, so the address that is saved is the one
             // that was checked.
             ValidationResult ipResult = new InputIsIPValidationRule().Validate(SelectedDevice.IP, CultureInfo.CurrentCulture);
@@ -375,27 +358,24 @@ namespace SurveillanceSystem.ViewModels
         private void AddDeviceBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             SQLiteDatabaseHelper.AddDevice(SelectedDevice);
-            e.Result = e.Argument;
         }
 
         private void AddDeviceBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // 添加到设备树
             Devices.Add(SelectedDevice);
+            SelectedDevice = null;
             State = AddUpdateNormalState.Normal;
-            ClearPasswords(e.Result as List<object>);
         }
 
         private void UpdateDeviceBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             SQLiteDatabaseHelper.UpdateDevice(SelectedDevice);
-            e.Result = e.Argument;
         }
 
         private void UpdateDeviceBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             State = AddUpdateNormalState.Normal;
-            ClearPasswords(e.Result as List<object>);
         }
 
         private void DeleteDeviceBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)

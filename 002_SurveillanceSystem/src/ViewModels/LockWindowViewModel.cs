@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using SurveillanceSystem.Commands;
 using SurveillanceSystem.Helper;
@@ -106,38 +105,34 @@ namespace SurveillanceSystem.ViewModels
 
         #region 私有方法
         /// <summary>
-        /// 校验密码：parameters[0]为锁定窗口，parameters[1]为密码框
+        /// 校验密码：parameters[0]为锁定窗口，密码绑定在LoginUser.Password
         /// </summary>
         private void Ok(List<object> parameters)
         {
             Window window = parameters[0] as Window;
-            PasswordBox passwordBox = parameters[1] as PasswordBox;
 
             // 密码不能为空
-            if (passwordBox.Password == string.Empty)
+            if (string.IsNullOrEmpty(LoginUser.Password))
             {
                 string errorInformation = Application.Current.FindResource("String_PasswordCannotBeEmptyPeriod") as string;
                 MessageBox.Show(errorInformation);
                 return;
             }
 
-            // LoginUser.Password is blanked at login, so the password is checked against the
-            // stored user.
-            List<object> lists = new List<object>();
-            lists.Add(window);
-            lists.Add(passwordBox);
-            lists.Add(passwordBox.Password);
+            // LoginUser.Password holds only what was typed here, so the password is checked
+            // against the stored user.
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += VerifyBackgroundWorker_DoWork;
             bw.RunWorkerCompleted += VerifyBackgroundWorker_RunWorkerCompleted;
-            bw.RunWorkerAsync(lists);
+            bw.RunWorkerAsync(window);
         }
 
         /// <summary>
-        /// 关闭锁定窗口：未解锁时重新显示解锁视图，仍保持锁定
+        /// 关闭锁定窗口：清除输入的密码，未解锁时重新显示解锁视图，仍保持锁定
         /// </summary>
         private void Closing(List<object> parameters)
         {
+            LoginUser.Password = string.Empty;
             if (!isUnlocked)
             {
                 unlockView.Show();
@@ -151,10 +146,10 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void VerifyBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            List<object> lists = e.Argument as List<object>;
-            string password = lists[2] as string;
             User user = SQLiteDatabaseHelper.GetUser(LoginUser.LoginName);
-            lists.Add(password.Equals(user.Password));
+            List<object> lists = new List<object>();
+            lists.Add(e.Argument);
+            lists.Add(LoginUser.Password.Equals(user.Password));
             e.Result = lists;
         }
 
@@ -165,12 +160,12 @@ namespace SurveillanceSystem.ViewModels
         {
             List<object> lists = e.Result as List<object>;
             Window window = lists[0] as Window;
-            PasswordBox passwordBox = lists[1] as PasswordBox;
-            bool verify = (bool)lists[3];
+            bool verify = (bool)lists[1];
+            LoginUser.Password = string.Empty;
 
             if (verify)
             {
-                // 解锁：关闭锁定窗口和解锁视图，显示主窗口
+                // 解锁：显示主窗口，关闭锁定窗口和解锁视图
                 isUnlocked = true;
                 foreach (Window mainView in Application.Current.Windows)
                 {
@@ -185,7 +180,6 @@ namespace SurveillanceSystem.ViewModels
             else
             {
                 // 密码错误：保持锁定
-                passwordBox.Clear();
                 string errorInformation = Application.Current.FindResource("String_PasswordErrorPeriod") as string;
                 MessageBox.Show(errorInformation);
             }
