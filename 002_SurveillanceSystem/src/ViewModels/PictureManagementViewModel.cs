@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using SurveillanceSystem.Commands;
@@ -199,10 +198,10 @@ namespace SurveillanceSystem.ViewModels
 
             if (State == AddUpdateNormalState.Add && CheckSelectedMap())
             {
-                BackgroundWorker bw = new BackgroundWorker();
-                bw.DoWork += AddMapBackgroundWorker_DoWork;
-                bw.RunWorkerCompleted += AddMapBackgroundWorker_RunWorkerCompleted;
-                bw.RunWorkerAsync();
+                SQLiteDatabaseHelper.AddMap(SelectedMap);
+                Maps.Add(SelectedMap);
+                SelectedMap = null;
+                State = AddUpdateNormalState.Normal;
             }
         }
 
@@ -220,10 +219,8 @@ namespace SurveillanceSystem.ViewModels
 
             if (State == AddUpdateNormalState.Update && CheckSelectedMap())
             {
-                BackgroundWorker bw = new BackgroundWorker();
-                bw.DoWork += UpdateMapBackgroundWorker_DoWork;
-                bw.RunWorkerCompleted += UpdateMapBackgroundWorker_RunWorkerCompleted;
-                bw.RunWorkerAsync();
+                SQLiteDatabaseHelper.UpdateMap(SelectedMap);
+                State = AddUpdateNormalState.Normal;
             }
         }
 
@@ -235,10 +232,10 @@ namespace SurveillanceSystem.ViewModels
                 string title = (string)Application.Current.FindResource("String_Tips");
                 if (MessageBox.Show(toolTip, title, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    BackgroundWorker bw = new BackgroundWorker();
-                    bw.DoWork += DeleteMapBackgroundWorker_DoWork;
-                    bw.RunWorkerCompleted += DeleteMapBackgroundWorker_RunWorkerCompleted;
-                    bw.RunWorkerAsync();
+                    // Also removes the placements of the map and of what is placed on it.
+                    SQLiteDatabaseHelper.DeleteMap(SelectedMap);
+                    Maps.Remove(SelectedMap);
+                    SelectedMap = null;
                 }
             }
         }
@@ -292,41 +289,6 @@ namespace SurveillanceSystem.ViewModels
                 return false;
             }
             return true;
-        }
-        #endregion
-
-        #region BackgroundWorker
-        private void AddMapBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
-        {
-            SQLiteDatabaseHelper.AddMap(SelectedMap);
-        }
-
-        private void AddMapBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            Maps.Add(SelectedMap);
-            State = AddUpdateNormalState.Normal;
-        }
-
-        private void UpdateMapBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
-        {
-            SQLiteDatabaseHelper.UpdateMap(SelectedMap);
-        }
-
-        private void UpdateMapBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            State = AddUpdateNormalState.Normal;
-        }
-
-        private void DeleteMapBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
-        {
-            // Also removes the placements of the map and of what is placed on it.
-            SQLiteDatabaseHelper.DeleteMap(SelectedMap);
-        }
-
-        private void DeleteMapBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            Maps.Remove(SelectedMap);
-            SelectedMap = null;
         }
         #endregion
     }
