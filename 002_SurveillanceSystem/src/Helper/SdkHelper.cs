@@ -5422,10 +5422,10 @@ namespace SurveillanceSystem.Helper
         /// <summary>
         /// 停止转换文件为AVI
         /// </summary>
-        /// <param name="lf"></param>
+        /// <param name="lf">正在转换的本地文件</param>
         public static void StopTransAvi(LocalFile lf)
         {
-            TaldarenSdkFunction.PlayM4_GetAviConvertPos(lf.TransAviHandle);
+            TaldarenSdkFunction.PlayM4_StopAviConvert(lf.TransAviHandle);
         }
         #endregion
 
