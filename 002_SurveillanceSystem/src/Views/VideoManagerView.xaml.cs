@@ -22,6 +22,9 @@ namespace SurveillanceSystem.Views
         {
             InitializeComponent();
             this.DataContext = dataContext;
+            // The view model reaches the play frames through the embedded frame's view model, as
+            // AlarmPlayerView does; it must be set after InitializeComponent has built the frame.
+            (dataContext as ViewModels.VideoManagerViewModel).MPVM = MainPlayFrame.DataContext as ViewModels.MainPlayViewModel;
 
             #region 初始化
 
