@@ -5007,12 +5007,11 @@ namespace SurveillanceSystem.Helper
 
             if (device.Manufacturers == Manufacturers.TALDAREN)
             {
-                ret = TaldarenSdkFunction.CMSNET_DVR_StopVoiceCom(device.Handle);
+                ret = TaldarenSdkFunction.CMSNET_DVR_StopVoiceCom(device.TalkHandle);
             }
             else if (device.Manufacturers == Manufacturers.HIKVISION)
             {
-                // TALDAREN stops talkback by login handle. The other vendors use the talk handle saved
-                // at start.
+                // Every vendor stops talkback by the talk handle saved at start.
                 ret = HKSdkFunction.NET_DVR_StopVoiceCom(device.TalkHandle);
             }
             else

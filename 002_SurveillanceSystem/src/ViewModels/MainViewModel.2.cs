@@ -786,6 +786,12 @@ namespace SurveillanceSystem.ViewModels
             MyPopupInfo = string.Empty;
 
             PVMS = new List<PlayViewModel>();
+            // The frames that a disconnected, restarted or lost device is cleared from are the main
+            // play frame's.
+            foreach (PlayFrame playFrame in (mainPlayFrame.DataContext as MainPlayViewModel).PlayFrames)
+            {
+                PVMS.Add(playFrame.DataContext as PlayViewModel);
+            }
 
             IsVideoProgramRunning = false;
 

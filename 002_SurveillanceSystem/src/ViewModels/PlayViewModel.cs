@@ -933,6 +933,7 @@ namespace SurveillanceSystem.ViewModels
                 {
                     BackgroundWorker backgroundWorker = new BackgroundWorker();
                     backgroundWorker.DoWork += new DoWorkEventHandler(MagnifyBackgroundWorker_DoWork);
+                    backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(MagnifyBackgroundWorker_RunWorkerCompleted);
                     backgroundWorker.RunWorkerAsync();
                 }
             }
