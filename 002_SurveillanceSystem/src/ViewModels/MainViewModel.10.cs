@@ -184,6 +184,19 @@ namespace SurveillanceSystem.ViewModels
             TaskScheduleViewModel taskScheduleViewModel = new TaskScheduleViewModel(LoginUser, Devices);
             TaskScheduleView taskScheduleView = new TaskScheduleView(taskScheduleViewModel);
             taskScheduleView.ShowDialog();
+            // The dialog edits its own copies; the main window runs the saved ones from now on, each
+            // item bound to its frame as at start.
+            MainPlayViewModel mpvm = MainPlayFrame.DataContext as MainPlayViewModel;
+            foreach (SurveillanceTask st in taskScheduleViewModel.Tasks)
+            {
+                foreach (SurveillanceItem si in st.SurveillanceItems)
+                {
+                    si.Hwnd = mpvm.PlayFrames[si.WindowNo - 1].Hwnd;
+                    si.PVM = mpvm.PlayFrames[si.WindowNo - 1].DataContext as PlayViewModel;
+                }
+            }
+            SurveillanceTasks = taskScheduleViewModel.Tasks;
+            SurveillanceSchedules = taskScheduleViewModel.Schedules;
         }
 
         //【方法】打开修改密码窗口
