@@ -186,17 +186,26 @@ namespace SurveillanceSystem.ViewModels
             taskScheduleView.ShowDialog();
             // The dialog edits its own copies; the main window runs the saved ones from now on, each
             // item bound to its frame as at start.
+            BindSurveillanceItemsToPlayFrames(taskScheduleViewModel.Tasks);
+            SurveillanceTasks = taskScheduleViewModel.Tasks;
+            SurveillanceSchedules = taskScheduleViewModel.Schedules;
+        }
+
+        //【方法】监控任务的每一项绑定到它的播放面板
+        private void BindSurveillanceItemsToPlayFrames(ObservableCollection<SurveillanceTask> surveillanceTasks)
+        {
             MainPlayViewModel mpvm = MainPlayFrame.DataContext as MainPlayViewModel;
-            foreach (SurveillanceTask st in taskScheduleViewModel.Tasks)
+            foreach (SurveillanceTask st in surveillanceTasks)
             {
                 foreach (SurveillanceItem si in st.SurveillanceItems)
                 {
+                    // WindowNo is 1-based and PlayFrames is 0-based, so window 1 binds to
+                    // PlayFrames[0] and window 4 to PlayFrames[3]. Each item caches the frame's
+                    // handle and view model so later task runs can play into it directly.
                     si.Hwnd = mpvm.PlayFrames[si.WindowNo - 1].Hwnd;
                     si.PVM = mpvm.PlayFrames[si.WindowNo - 1].DataContext as PlayViewModel;
                 }
             }
-            SurveillanceTasks = taskScheduleViewModel.Tasks;
-            SurveillanceSchedules = taskScheduleViewModel.Schedules;
         }
 
         //【方法】打开修改密码窗口

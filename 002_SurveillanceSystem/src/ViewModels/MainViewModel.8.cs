@@ -15,18 +15,7 @@ namespace SurveillanceSystem.ViewModels
     {
         private void InitializeResourceBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            MainPlayViewModel mpvm = MainPlayFrame.DataContext as MainPlayViewModel;
-            foreach (SurveillanceTask st in SurveillanceTasks)
-            {
-                foreach (SurveillanceItem si in st.SurveillanceItems)
-                {
-                    // WindowNo is 1-based and PlayFrames is 0-based, so window 1 binds to
-                    // PlayFrames[0] and window 4 to PlayFrames[3]. Each item caches the frame's
-                    // handle and view model so later task runs can play into it directly.
-                    si.Hwnd = mpvm.PlayFrames[si.WindowNo - 1].Hwnd;
-                    si.PVM = mpvm.PlayFrames[si.WindowNo - 1].DataContext as PlayViewModel;
-                }
-            }
+            BindSurveillanceItemsToPlayFrames(SurveillanceTasks);
 
             // In normal mode the stored devices are kept and logged in. In simply-operate mode
             // they are replaced by the single NAT device built below.
