@@ -45,6 +45,19 @@ namespace SurveillanceSystem.Tests
         }
 
         [Fact]
+        public void LinkageRuleKeepsItsWindowWhenLoadedAndWhenCopiedForEditing()
+        {
+            // GetLinkageAlarmRules builds each stored rule with the value constructor.
+            LinkageAlarmRule stored = new LinkageAlarmRule(3, 5, -1, AlarmType.VideoLoss, 2, 9, 7, -1, 20, BehaviorType.Record);
+            Assert.Equal(7, stored.WindowNo);
+
+            // Update in the alarm config edits a copy of the selected rule.
+            LinkageAlarmRule copy = new LinkageAlarmRule(stored);
+            Assert.Equal(BehaviorType.Record, copy.MyBehaviorType);
+            Assert.Equal(7, copy.WindowNo);
+        }
+
+        [Fact]
         public void ScheduleReplacesTheEditedTaskItemInPlaceAndDeletesIt()
         {
             SurveillanceSchedule schedule = new SurveillanceSchedule(1, "Tour", ScheduleRunningType.RunningTime);

@@ -471,17 +471,14 @@ namespace SurveillanceSystem.Helper
         {
             string cmdText = string.Empty;
             // Found by the stored name "EmptyTemplate" for this user. If no such row exists this
-            // returns null, and any referencing VideoProgram row makes the replacement below throw
-            // before anything is deleted.
+            // returns null, and the replacement below throws before anything is deleted.
             ScheduleTemplate emptyTemplate = GetEmptyTemplate(scheduleTemplate.UserID);
 
             #region 如果视频方案还引用本时间表，引用本时间表全部改为空白时间表
             DataTable dataTable = new DataTable();
             SQLiteDataAdapter dataAdapter = null;
 
-            // Only VideoProgram rows are repointed to the empty template here. ArmingProgram rows
-            // that reference the deleted template keep its ID, and GetArmingProgram then gets null
-            // for those days.
+            // VideoProgram rows are repointed to the empty template here, ArmingProgram rows below.
             cmdText = string.Format(@"SELECT * 
                                         FROM VideoProgram 
                                         WHERE ScheduleTemplateIDOfMonday = {0}
@@ -562,6 +559,22 @@ namespace SurveillanceSystem.Helper
             }
             #endregion
 
+            #region 布防方案引用本时间表的日子同样改为空白时间表
+            string[] days = { "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday", "Sunday" };
+            using (SQLiteConnection connection = new SQLiteConnection(connectString))
+            {
+                connection.Open();
+                foreach (string day in days)
+                {
+                    SQLiteCommand command = new SQLiteCommand(string.Format(
+                        "UPDATE ArmingProgram SET ScheduleTemplateIDOf{0} = @EmptyTemplateID WHERE ScheduleTemplateIDOf{0} = @ScheduleTemplateID",
+                        day), connection);
+                    command.Parameters.AddWithValue("@EmptyTemplateID", emptyTemplate.ID);
+                    command.Parameters.AddWithValue("@ScheduleTemplateID", scheduleTemplate.ID);
+                    command.ExecuteNonQuery();
+                }
+            }
+            #endregion
 
             // Periods are deleted only after every referencing video program has been moved off
             // this template. Each period belongs to one template, because AddScheduleTemplate

@@ -153,12 +153,10 @@ namespace SurveillanceSystem.Models
             MyAlarmType = myAlarmType;
             LinkageDeviceID = linkageDeviceID;
             LinkageChannelID = linkageChannelID;
-            // The behaviour is assigned below, so this window number is always replaced. For
-            // example, a stored value of 3 becomes -1 for Play and 0 for any other behaviour.
+            MyBehaviorType = myBehaviorType;
             WindowNo = windowNo;
             PresetPoint = presetPoint;
             Duration = duration;
-            MyBehaviorType = myBehaviorType;
         }
 
         public LinkageAlarmRule(LinkageAlarmRule linkageAlarmRule)
@@ -169,12 +167,10 @@ namespace SurveillanceSystem.Models
             MyAlarmType = linkageAlarmRule.MyAlarmType;
             LinkageDeviceID = linkageAlarmRule.LinkageDeviceID;
             LinkageChannelID = linkageAlarmRule.LinkageChannelID;
-            // The behaviour is copied below, so this copy gets -1 or 0 and not the source's window
-            // number.
+            MyBehaviorType = linkageAlarmRule.MyBehaviorType;
             WindowNo = linkageAlarmRule.WindowNo;
             PresetPoint = linkageAlarmRule.PresetPoint;
             Duration = linkageAlarmRule.Duration;
-            MyBehaviorType = linkageAlarmRule.MyBehaviorType;
         }
     }
 }

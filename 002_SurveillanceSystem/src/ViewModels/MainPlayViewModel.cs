@@ -453,11 +453,15 @@ namespace SurveillanceSystem.ViewModels
                 {
                     //get mainview
                     MainView mev = null;
-                    // The walk up the visual tree ends only when a MainView ancestor is found, so
-                    // this command assumes MainPlayFrame sits inside a MainView.
+                    // The walk up the visual tree ends at a MainView ancestor; a frame in another
+                    // window has none, and Escape does nothing there.
                     DependencyObject parent = VisualTreeHelper.GetParent(MainPlayFrame);
                     while (mev == null)
                     {
+                        if (parent == null)
+                        {
+                            return;
+                        }
                         mev = parent as MainView;
                         parent = VisualTreeHelper.GetParent(parent);
                     }
@@ -486,6 +490,10 @@ namespace SurveillanceSystem.ViewModels
                 DependencyObject parent = VisualTreeHelper.GetParent(MainPlayFrame);
                 while (mev == null)
                 {
+                    if (parent == null)
+                    {
+                        return;
+                    }
                     mev = parent as MainView;
                     parent = VisualTreeHelper.GetParent(parent);
                 }

@@ -170,6 +170,7 @@ namespace SurveillanceSystem.ViewModels
             if (MyVideoManagerView == null || MyVideoManagerView.IsVisible == false)
             {
                 MyVideoManagerView = new VideoManagerView(new VideoManagerViewModel(LoginUser, Devices, channel));
+                MyVideoManagerView.Owner = MyMainView;
                 MyVideoManagerView.Show();
             }
             else

@@ -125,6 +125,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 AlarmLogViewModel alarmLogViewModel = new AlarmLogViewModel(Alarms, Devices);
                 MyAlarmLogView = new AlarmLogView(alarmLogViewModel);
+                MyAlarmLogView.Owner = MyMainView;
                 MyAlarmLogView.Show();
             }
             else
@@ -142,6 +143,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 AlarmPlayerViewModel alarmPlayerViewModel = new AlarmPlayerViewModel(Devices);
                 MyAlarmPlayerView = new AlarmPlayerView(alarmPlayerViewModel);
+                MyAlarmPlayerView.Owner = MyMainView;
                 MyAlarmPlayerView.Show();
             }
             else

@@ -325,6 +325,8 @@ namespace SurveillanceSystem.ViewModels
             {
                 foreach (Device device in Devices)
                 {
+                    // A device that was never connected has no stored channels and is skipped.
+                    if (device.Channels == null) continue;
                     foreach (Channel channel in device.Channels)
                     {
                         // One worker is started per channel, and only for channels whose template
@@ -376,6 +378,7 @@ namespace SurveillanceSystem.ViewModels
             if (MyMapView == null || MyMapView.IsVisible == false)
             {
                 MyMapView = new MapView(Devices, LoginUser, MainPlayFrame.DataContext as MainPlayViewModel);
+                MyMapView.Owner = MyMainView;
                 MyMapView.Show();
             }
             else
@@ -881,11 +884,20 @@ namespace SurveillanceSystem.ViewModels
             SdkHelper.StopTALDARENAlarmMonitor();
             SdkHelper.DeInitSdk();
             // The login window is shown again only when the main window is still meant to stay
-            // open; otherwise shutdown just ends here.
+            // open; otherwise shutdown just ends here. In the simple mode the user logs in again by
+            // network ID, in the window the program starts with.
             if (IsOpenMainWindow)
             {
-                LoginView lv = new LoginView();
-                lv.ShowDialog();
+                if ((bool)AppConfigHelper.GetValue("SetSimplyOperateMode", typeof(bool)))
+                {
+                    SimplyLoginView slv = new SimplyLoginView();
+                    slv.ShowDialog();
+                }
+                else
+                {
+                    LoginView lv = new LoginView();
+                    lv.ShowDialog();
+                }
             }
         }
 

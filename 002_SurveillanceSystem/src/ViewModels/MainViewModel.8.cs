@@ -126,8 +126,9 @@ namespace SurveillanceSystem.ViewModels
                 else
                 {
                     // This records that the main window is being closed by the login flow after a
-                    // failed attempt.
+                    // failed attempt; the never-shown main window of this attempt is closed.
                     AppConfigHelper.SetValue("IsCloseMainWindowByLogin", "True");
+                    myMaimView.Close();
                     myLoginUser.IsStartConnecting = false;
                     // The error box is shown only when the device is not marked offline, so an
                     // offline device produces no error message here.

@@ -793,6 +793,8 @@ namespace SurveillanceSystem.ViewModels
             Map lastMap = null;   //退出时所在地图
             foreach (Device devicesItem in Devices)
             {
+                // A device without stored channels or alarm inputs has no list yet and is skipped.
+                if (devicesItem.ChannelsAndAlarmInputs == null) continue;
                 foreach (MapItem mapItem in devicesItem.ChannelsAndAlarmInputs)
                 {
                     // Fills the item's stored parent and coordinate from the database; the parent

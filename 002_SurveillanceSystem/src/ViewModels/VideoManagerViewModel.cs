@@ -600,7 +600,7 @@ namespace SurveillanceSystem.ViewModels
                     else
                     {
                         AddVideoRecordToPlayFrame(asTimeIndex, new VideoRecord(vr));
-                        asTimeIndex = (asTimeIndex + 1) % MPVM.CurrentStyleFrameNumber;
+                        asTimeIndex = (asTimeIndex + 1) % MPVM.MainGrid.Children.Count;
                     }
                 }
             }
