@@ -44,12 +44,13 @@ namespace SurveillanceSystem.Converter
             // that matches none of them returns AlarmType.None.
             string paraStr = (string)value;
             AlarmType type = AlarmType.None;
-            // The String_OtherAlarm resource is not checked here, so "Other" text converts back to
-            // None instead of AlarmType.Other.
+            // The String_OtherAlarm resource is checked here too, so "Other" text converts back to
+            // AlarmType.Other.
             string alarmTypeDynamicDetection = (string)Application.Current.FindResource("String_DynamicDetection");
             string alarmTypeVideoLoss = (string)Application.Current.FindResource("String_VideoLoss");
             string alarmTypeVideoShading = (string)Application.Current.FindResource("String_VideoShading");
             string alarmTypeOutsideAlarm = (string)Application.Current.FindResource("String_OutsideAlarm");
+            string alarmTypeOther = (string)Application.Current.FindResource("String_OtherAlarm");
 
             if (paraStr == alarmTypeDynamicDetection)
             {
@@ -66,6 +67,10 @@ namespace SurveillanceSystem.Converter
             else if (paraStr == alarmTypeOutsideAlarm)
             {
                 type = AlarmType.OutsideAlarm;
+            }
+            else if (paraStr == alarmTypeOther)
+            {
+                type = AlarmType.Other;
             }
             return type;
         }
