@@ -189,6 +189,7 @@ namespace SurveillanceSystem.Helper
                                     break;
                                 }
 
+                                if (device.Channels != null)
                                 foreach (Channel channel in device.Channels)
                                 {
                                     if (channel.ID == channelID)
