@@ -616,7 +616,7 @@ namespace SurveillanceSystem.Helper
         public static void AddVideoProgram(VideoProgram videoProgram)
         {
             // -1 is stored for a day with no schedule template; a missing day here is allowed,
-            // unlike in UpdateVideoProgram.
+            // as in UpdateVideoProgram.
             int idOfMonday = -1;
             if (videoProgram.ScheduleTemplateOfMonday != null)
             {
@@ -688,8 +688,13 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfFriday = {5}, ScheduleTemplateIDOfSaturday = {6},
                 ScheduleTemplateIDOfSunday = {7}
                 WHERE ID = {8}", videoProgram.ChannelID,
-                videoProgram.ScheduleTemplateOfMonday.ID, videoProgram.ScheduleTemplateOfTuesday.ID, videoProgram.ScheduleTemplateOfWednesday.ID, videoProgram.ScheduleTemplateOfThursday.ID,
-                videoProgram.ScheduleTemplateOfFriday.ID, videoProgram.ScheduleTemplateOfSaturday.ID, videoProgram.ScheduleTemplateOfSunday.ID,
+                videoProgram.ScheduleTemplateOfMonday != null ? videoProgram.ScheduleTemplateOfMonday.ID : -1,
+                videoProgram.ScheduleTemplateOfTuesday != null ? videoProgram.ScheduleTemplateOfTuesday.ID : -1,
+                videoProgram.ScheduleTemplateOfWednesday != null ? videoProgram.ScheduleTemplateOfWednesday.ID : -1,
+                videoProgram.ScheduleTemplateOfThursday != null ? videoProgram.ScheduleTemplateOfThursday.ID : -1,
+                videoProgram.ScheduleTemplateOfFriday != null ? videoProgram.ScheduleTemplateOfFriday.ID : -1,
+                videoProgram.ScheduleTemplateOfSaturday != null ? videoProgram.ScheduleTemplateOfSaturday.ID : -1,
+                videoProgram.ScheduleTemplateOfSunday != null ? videoProgram.ScheduleTemplateOfSunday.ID : -1,
                 videoProgram.ID);
 
             using (SQLiteConnection conn = new SQLiteConnection(connectString))
