@@ -137,8 +137,7 @@ namespace SurveillanceSystem.Helper
         public static void UpdateArmingProgram(ArmingProgram armingProgram)
         {
             string cmdText = string.Empty;
-            // Unlike AddArmingProgram, every day template must be non-null here, or reading .ID
-            // throws NullReferenceException before any SQL runs.
+            // As in AddArmingProgram, a day without a template is stored as -1.
             cmdText = string.Format(
                 @"UPDATE ArmingProgram SET
                 ChannelID = {0}, AlarmInputID = {1},
@@ -148,10 +147,14 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfSunday = {8}
                 WHERE ID = {9}",
                 armingProgram.ChannelID, armingProgram.AlarmInputID,
-                armingProgram.ScheduleTemplateOfMonday.ID, armingProgram.ScheduleTemplateOfTuesday.ID,
-                armingProgram.ScheduleTemplateOfWednesday.ID, armingProgram.ScheduleTemplateOfThursday.ID,
-                armingProgram.ScheduleTemplateOfFriday.ID, armingProgram.ScheduleTemplateOfSaturday.ID,
-                armingProgram.ScheduleTemplateOfSunday.ID, armingProgram.ID);
+                armingProgram.ScheduleTemplateOfMonday != null ? armingProgram.ScheduleTemplateOfMonday.ID : -1,
+                armingProgram.ScheduleTemplateOfTuesday != null ? armingProgram.ScheduleTemplateOfTuesday.ID : -1,
+                armingProgram.ScheduleTemplateOfWednesday != null ? armingProgram.ScheduleTemplateOfWednesday.ID : -1,
+                armingProgram.ScheduleTemplateOfThursday != null ? armingProgram.ScheduleTemplateOfThursday.ID : -1,
+                armingProgram.ScheduleTemplateOfFriday != null ? armingProgram.ScheduleTemplateOfFriday.ID : -1,
+                armingProgram.ScheduleTemplateOfSaturday != null ? armingProgram.ScheduleTemplateOfSaturday.ID : -1,
+                armingProgram.ScheduleTemplateOfSunday != null ? armingProgram.ScheduleTemplateOfSunday.ID : -1,
+                armingProgram.ID);
 
             using (SQLiteConnection connection = new SQLiteConnection(connectString))
             {
