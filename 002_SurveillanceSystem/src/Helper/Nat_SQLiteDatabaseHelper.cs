@@ -355,7 +355,7 @@ namespace SurveillanceSystem.Helper
             // The folder is removed only after all database work has succeeded. A missing folder
             // is skipped.
             if (Directory.Exists(user.SystemDirectory))
-                Directory.Delete(user.SystemDirectory);
+                Directory.Delete(user.SystemDirectory, true);
         }
         #endregion
         #region Log
