@@ -50,8 +50,7 @@ namespace SurveillanceSystem.Helper
             alarmRule.ID = GetInsertedAlarmRuleID();
 
             // Only missing per-type rules are created here; a type rule supplied by the caller
-            // keeps its own AlarmRuleID, so the caller has to set that to the new ID before
-            // calling.
+            // is pointed at the new ID below.
             if (alarmRule.DynamicDetectionAlarmRule == null)
             {
                 alarmRule.DynamicDetectionAlarmRule = new AlarmTypeAlarmRule();
@@ -76,6 +75,10 @@ namespace SurveillanceSystem.Helper
                 alarmRule.OutsideAlarmAlarmRule.AlarmRuleID = alarmRule.ID;
                 alarmRule.OutsideAlarmAlarmRule.MyAlarmType = AlarmType.OutsideAlarm;
             }
+            alarmRule.DynamicDetectionAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.VideoLossAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.VideoShadingAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.OutsideAlarmAlarmRule.AlarmRuleID = alarmRule.ID;
             // The four per-type rows are inserted after the parent row exists and each call writes
             // its new ID back into the object, which later updates and deletes use.
             AddAlarmTypeAlarmRule(alarmRule.DynamicDetectionAlarmRule);

@@ -88,6 +88,11 @@ namespace SurveillanceSystem.Helper
                 alarmRule.OutsideAlarmAlarmRule.MyAlarmType = AlarmType.OutsideAlarm;
             }
 
+            alarmRule.DynamicDetectionAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.VideoLossAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.VideoShadingAlarmRule.AlarmRuleID = alarmRule.ID;
+            alarmRule.OutsideAlarmAlarmRule.AlarmRuleID = alarmRule.ID;
+
             // Inserting a per-type rule that was already supplied still adds a new row and
             // overwrites its ID, so passing a rule that is already stored duplicates it.
             AddAlarmTypeAlarmRule(alarmRule.DynamicDetectionAlarmRule);
@@ -656,8 +661,7 @@ namespace SurveillanceSystem.Helper
         }
 
         /// <summary>
-        /// All seven day templates are dereferenced, so none may be null here, unlike
-        /// AddVideoProgram, which stores -1 for a missing one. The row is matched by
+        /// A day with no template is stored as -1, as in AddVideoProgram. The row is matched by
         /// videoProgram.ID.
         /// </summary>
         public static void UpdateVideoProgram(VideoProgram videoProgram)
@@ -669,9 +673,14 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfWednesday = {3}, ScheduleTemplateIDOfThursday = {4},
                 ScheduleTemplateIDOfFriday = {5}, ScheduleTemplateIDOfSaturday = {6},
                 ScheduleTemplateIDOfSunday = {7}
-                WHERE ID = {8}", videoProgram.ChannelID, videoProgram.ScheduleTemplateOfMonday.ID, videoProgram.ScheduleTemplateOfTuesday.ID,
-                                 videoProgram.ScheduleTemplateOfWednesday.ID, videoProgram.ScheduleTemplateOfThursday.ID, videoProgram.ScheduleTemplateOfFriday.ID,
-                                 videoProgram.ScheduleTemplateOfSaturday.ID, videoProgram.ScheduleTemplateOfSunday.ID, videoProgram.ID);
+                WHERE ID = {8}", videoProgram.ChannelID,
+                                 videoProgram.ScheduleTemplateOfMonday == null ? -1 : videoProgram.ScheduleTemplateOfMonday.ID,
+                                 videoProgram.ScheduleTemplateOfTuesday == null ? -1 : videoProgram.ScheduleTemplateOfTuesday.ID,
+                                 videoProgram.ScheduleTemplateOfWednesday == null ? -1 : videoProgram.ScheduleTemplateOfWednesday.ID,
+                                 videoProgram.ScheduleTemplateOfThursday == null ? -1 : videoProgram.ScheduleTemplateOfThursday.ID,
+                                 videoProgram.ScheduleTemplateOfFriday == null ? -1 : videoProgram.ScheduleTemplateOfFriday.ID,
+                                 videoProgram.ScheduleTemplateOfSaturday == null ? -1 : videoProgram.ScheduleTemplateOfSaturday.ID,
+                                 videoProgram.ScheduleTemplateOfSunday == null ? -1 : videoProgram.ScheduleTemplateOfSunday.ID, videoProgram.ID);
 
             using (SQLiteConnection connection = new SQLiteConnection(connectString))
             {
