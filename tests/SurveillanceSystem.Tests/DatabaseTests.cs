@@ -103,9 +103,14 @@ namespace SurveillanceSystem.Tests
 
             SQLiteDatabaseHelper.AddLog(new Log(-1, LogType.UserLogin, "supervisor", DateTime.Now, DateTime.Now, string.Empty));
             SQLiteDatabaseHelper.AddLog(new Log(-1, LogType.UserLogin, "admin", DateTime.Now, DateTime.Now, string.Empty));
+            // The user's folder still holds a file of theirs.
+            updated.SystemDirectory = Path.Combine(folder, "supervisor");
+            Directory.CreateDirectory(updated.SystemDirectory);
+            File.WriteAllText(Path.Combine(updated.SystemDirectory, "picture.bmp"), string.Empty);
             SQLiteDatabaseHelper.DeleteUser(updated);
 
             Assert.Null(SQLiteDatabaseHelper.GetUser("supervisor"));
+            Assert.False(Directory.Exists(updated.SystemDirectory));
             Assert.Empty(TemplateNames(user.ID));
             ObservableCollection<Log> logs = SQLiteDatabaseHelper.GetLogs(DateTime.Now);
             Assert.Equal("admin", Assert.Single(logs).UserName);

@@ -580,11 +580,11 @@ namespace SurveillanceSystem.Helper
                 mySqlConnect.Open();
                 myCommand.ExecuteNonQuery();
             }
-            // Directory.Delete without the recursive flag only removes an empty folder. If files
-            // remain, it throws IOException after all the database rows have been deleted.
+            // Directory.Delete with the recursive flag removes the folder together with any files
+            // and subfolders it still holds.
             if (Directory.Exists(user.SystemDirectory))
             {
-                Directory.Delete(user.SystemDirectory);
+                Directory.Delete(user.SystemDirectory, true);
             }
         }
         #endregion
