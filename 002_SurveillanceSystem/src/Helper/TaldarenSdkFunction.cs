@@ -188,12 +188,12 @@ namespace SurveillanceSystem.Helper
         /// <summary>
         /// Because this nested type is named Point, every unqualified Point inside this class means
         /// this struct and not System.Drawing.Point, even though System.Drawing is imported. Its
-        /// fields are C# long, so each one is 64 bits wide.
+        /// fields are C# int, so each one is 32 bits wide.
         /// </summary>
         public struct Point
         {
-            public long x;
-            public long y;
+            public int x;
+            public int y;
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace SurveillanceSystem.Helper
         public delegate bool MessageCallBack_NEW(
                 int lCommand,
                 string sDVRIP,						//设备IP地址
-                [MarshalAs(UnmanagedType.LPArray, SizeConst = 1)]byte[] pBuf,
+                [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]byte[] pBuf,
                 int dwBufLen,                       //数据长度
                 int dwLinkDVRPort);
 
@@ -245,14 +245,13 @@ namespace SurveillanceSystem.Helper
         }
 
         /// <summary>
-        /// The marshaler copies a fixed 8192 bytes into pBuffer on each call. Only the first
-        /// dwDataSize bytes are meaningful. Like every callback here, the instance must stay
-        /// referenced while registered.
+        /// The marshaler copies dwDataSize bytes into pBuffer on each call. Like every callback
+        /// here, the instance must stay referenced while registered.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         public delegate void RealDataCallBack(int lRealHandle,
                         int dwUser,
-                        [MarshalAs(UnmanagedType.LPArray, SizeConst = 8192)]byte[] pBuffer,
+                        [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]byte[] pBuffer,
                         int dwDataSize,
                         int dwFlag);
         #endregion realplay
@@ -315,13 +314,12 @@ namespace SurveillanceSystem.Helper
         #endregion
         #region 报警上传
         /// <summary>
-        /// C# long is 64 bits wide. Both the argument and the return value cross the boundary at
-        /// that width.
+        /// The user ID and the alarm handle are 32 bits wide, like every other handle here.
         /// </summary>
         [DllImport("taldarenHcApi.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-        public static extern long CMSNET_DVR_SetupAlarmChan(long lUserID);
+        public static extern int CMSNET_DVR_SetupAlarmChan(int lUserID);
         [DllImport("taldarenHcApi.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-        public static extern bool CMSNET_DVR_CloseAlarmChan(long lAlarmHandle);
+        public static extern bool CMSNET_DVR_CloseAlarmChan(int lAlarmHandle);
         #endregion
         #region 语音对讲
         [DllImport("taldarenHcApi.dll", CharSet = CharSet.Ansi, SetLastError = true)]
@@ -330,23 +328,23 @@ namespace SurveillanceSystem.Helper
         public static extern bool CMSNET_DVR_StopVoiceCom(int lVoiceComHandle);
 
         /// <summary>
-        /// pRecvDataBuffer always arrives as a 64-byte managed copy. dwBufSize tells how many of
-        /// those bytes to use. Keep the delegate referenced for as long as voice talk runs.
+        /// pRecvDataBuffer arrives as a managed copy of dwBufSize bytes. Keep the delegate
+        /// referenced for as long as voice talk runs.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         public delegate void VoiceDataCallBack(int lVoiceComHandle,
-                    [MarshalAs(UnmanagedType.LPArray, SizeConst = 64)]byte[] pRecvDataBuffer,
+                    [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)]byte[] pRecvDataBuffer,
                     int dwBufSize,
                     byte byAudioFlag,
                     int dwUser);
         #endregion
         #region 配置
         /// <summary>
-        /// lpDeviceInfo is passed by value without ref or out. The managed TaldarenNetDvrDeviceCfg the
-        /// caller holds is not updated by this call.
+        /// lpDeviceInfo is passed by ref. The managed TaldarenNetDvrDeviceCfg the caller holds is
+        /// updated by this call.
         /// </summary>
         [DllImport("taldarenHcApi.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-        public static extern bool CMSNET_DVR_GetDVRConfig(int lUserID, int dwCommand, int lChannel, TaldarenNetDvrDeviceCfg lpDeviceInfo, int dwDeviceInfoSize, ref int lpBytesReturned);
+        public static extern bool CMSNET_DVR_GetDVRConfig(int lUserID, int dwCommand, int lChannel, ref TaldarenNetDvrDeviceCfg lpDeviceInfo, int dwDeviceInfoSize, ref int lpBytesReturned);
 
         /// <summary>
         /// Sequential layout. The byte fields from byAlarmInPortNum through byUSBNum, followed by
@@ -447,7 +445,7 @@ namespace SurveillanceSystem.Helper
 
         #region windows sdk
         /// <summary>
-        /// Here pt is a single Point passed by value, two 64-bit fields on the stack, unlike the
+        /// Here pt is a single Point passed by value, two 32-bit fields on the stack, unlike the
         /// array form taken by PlayM4_TextOutOpen.
         /// </summary>
         [DllImport("taldarenHcApi.dll", CharSet = CharSet.Ansi, SetLastError = true)]
