@@ -230,7 +230,7 @@ namespace SurveillanceSystem.Models
         #region 构造函数
         public Channel(string name)
             : base(-1, -1, null, -1, MapItemType.Channel, false, new Point(0, 0))
-        { }
+        { this.Name = name; }
 
         /// <summary>
         /// userID and id are also handed to the MapItem base, and every map position starts at the
