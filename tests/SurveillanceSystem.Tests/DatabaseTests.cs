@@ -133,6 +133,8 @@ namespace SurveillanceSystem.Tests
         {
             User user = SQLiteDatabaseHelper.GetUser("admin");
             Cruise cruise = SQLiteDatabaseHelper.GetCruises(user)[0];
+            // A route made at the first login has no steps yet; the cruise dialog edits a copy.
+            Assert.Empty(new Cruise(cruise).CruiseItems);
             cruise.CruiseItems = new ObservableCollection<CruiseItem>
             {
                 new CruiseItem(cruise, -1, 3, 10, 1),

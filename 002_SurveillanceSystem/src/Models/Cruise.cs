@@ -41,8 +41,8 @@ namespace SurveillanceSystem.Models
             LoinUser = loginUser;
             ID = id;
             Name = name;
-            // CruiseItems starts null, so the copy constructor below throws on a cruise that was
-            // never given a list.
+            // CruiseItems starts null until a list is assigned; the copy constructor below
+            // treats a missing list as empty.
             CruiseItems = null;
         }
 
@@ -57,7 +57,7 @@ namespace SurveillanceSystem.Models
             this.LoinUser = cruise.LoinUser;
             this.Name = cruise.Name;
             this.CruiseItems = new ObservableCollection<CruiseItem>();
-            foreach (CruiseItem ci in cruise.CruiseItems)
+            foreach (CruiseItem ci in cruise.CruiseItems ?? new ObservableCollection<CruiseItem>())
             {
                 CruiseItems.Add(ci);
             }
