@@ -271,7 +271,7 @@ namespace SurveillanceSystem.Models
             Type = type;
             Pi = null;
             PlayedSeconds = 0;
-            TotalSeconds = endTime.Subtract(startTime).TotalSeconds * 2;
+            TotalSeconds = endTime.Subtract(startTime).TotalSeconds;
             NewFilePath = string.Empty;
             TransAviHandle = 0;
             TransPercent = 0;
