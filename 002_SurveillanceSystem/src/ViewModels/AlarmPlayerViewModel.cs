@@ -199,6 +199,11 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
 
+                if (pv == null)
+                {
+                    continue;
+                }
+
                 // Argument layout shared by all workers: [0] rule, [1] channel, [2] window handle,
                 // [3] frame view model. The completion handler appends [4], the new PlayingInfo.
                 List<Object> os = new List<Object>();
@@ -210,6 +215,13 @@ namespace SurveillanceSystem.ViewModels
                 //还是用线程工作
                 BackgroundWorker bw = new BackgroundWorker();
                 bw.DoWork += PlayAlarmVideoBackgroundWorker_DoWork;
+                bw.RunWorkerCompleted += (s, args) =>
+                {
+                    if ((args.Error != null || args.Result == null) && pv.Pi == null)
+                    {
+                        pv.PlayChannel = null;
+                    }
+                };
                 bw.RunWorkerCompleted += PlayAlarmVideoBackgroundWorker_RunWorkerCompleted;
                 bw.RunWorkerAsync(os);
             }
@@ -246,12 +258,13 @@ namespace SurveillanceSystem.ViewModels
         }
 
         /// <summary>
-        /// This runs on the UI thread, so frame state is updated here and not in DoWork. A null
-        /// Result means playback failed and the frame keeps its placeholder.
+        /// This runs on the UI thread, so frame state is updated here and not in DoWork. An error
+        /// or a null Result means playback failed and the frame's placeholder has already been
+        /// released.
         /// </summary>
         private void PlayAlarmVideoBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 List<Object> os = e.Result as List<object>;
                 Channel channel = os[1] as Channel;
@@ -285,7 +298,7 @@ namespace SurveillanceSystem.ViewModels
                             for (int i = 4; i < 9; i++)
                             {
                                 PlayViewModel pv = this.MPVM.PlayFrames[i].DataContext as PlayViewModel;
-                                if (pv.PlayChannel != null && pv.Pi != null)
+                                if (pv.PlayChannel != null)
                                 {
                                     return;
                                 }
@@ -298,7 +311,7 @@ namespace SurveillanceSystem.ViewModels
                             for (int i = 9; i < 16; i++)
                             {
                                 PlayViewModel pv = this.MPVM.PlayFrames[i].DataContext as PlayViewModel;
-                                if (pv.PlayChannel != null && pv.Pi != null)
+                                if (pv.PlayChannel != null)
                                 {
                                     return;
                                 }
@@ -311,7 +324,7 @@ namespace SurveillanceSystem.ViewModels
                             for (int i = 16; i < 25; i++)
                             {
                                 PlayViewModel pv = this.MPVM.PlayFrames[i].DataContext as PlayViewModel;
-                                if (pv.PlayChannel != null && pv.Pi != null)
+                                if (pv.PlayChannel != null)
                                 {
                                     return;
                                 }
@@ -324,7 +337,7 @@ namespace SurveillanceSystem.ViewModels
                             for (int i = 25; i < 36; i++)
                             {
                                 PlayViewModel pv = this.MPVM.PlayFrames[i].DataContext as PlayViewModel;
-                                if (pv.PlayChannel != null && pv.Pi != null)
+                                if (pv.PlayChannel != null)
                                 {
                                     return;
                                 }
