@@ -147,13 +147,16 @@ namespace SurveillanceSystem.ViewModels
 
             LoginName = (string)AppConfigHelper.GetValue("LastLoginName", typeof(string));
             User user = SQLiteDatabaseHelper.GetUser(LoginName);
-            CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
+            if (user != null)
+            {
+                CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
+            }
 
             IsSavePassword = (bool)AppConfigHelper.GetValue("IsSavePassword", typeof(bool));
             if (IsSavePassword)
             {
                 user = SQLiteDatabaseHelper.GetUser(LoginName);
-                Password = user.Password;
+                Password = user != null ? user.Password : string.Empty;
             }
             else
             {

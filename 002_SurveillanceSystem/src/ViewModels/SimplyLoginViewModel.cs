@@ -170,13 +170,16 @@ namespace SurveillanceSystem.ViewModels
                     //专业模式下：用户名密码为上次登录的用户名密码
                     LoginName = (string)AppConfigHelper.GetValue("LastLoginName", typeof(string));
                     User user = SQLiteDatabaseHelper.GetUser(LoginName);
-                    CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
+                    if (user != null)
+                    {
+                        CurrColorPlan = new ApplicationColorPlan((int)user.FaceStyleNo);
+                    }
 
                     IsSavePassword = (bool)AppConfigHelper.GetValue("IsSavePassword", typeof(bool));
                     if (IsSavePassword)
                     {
                         user = SQLiteDatabaseHelper.GetUser(LoginName);
-                        Password = user.Password;
+                        Password = user != null ? user.Password : string.Empty;
                     }
                     else
                     {
