@@ -176,9 +176,8 @@ namespace SurveillanceSystem.ViewModels
             set 
             { 
                 mainPlayFrameStyleType = value;
-                // Only styles B, F, H, J and K change CurrentStyleFrameNumber (4, 9, 16, 25 and
-                // 36, each the square of its grid side); every other style, including None, leaves
-                // the previous count in place.
+                // Every style except None sets CurrentStyleFrameNumber to the number of frames its
+                // layout shows; None leaves the previous count in place.
                 switch (mainPlayFrameStyleType)
                 {
                     case MainPlayFrameStyleType.B:
@@ -195,6 +194,30 @@ namespace SurveillanceSystem.ViewModels
                         break;
                     case MainPlayFrameStyleType.K:
                         CurrentStyleFrameNumber =36;
+                        break;
+                    case MainPlayFrameStyleType.A:
+                        CurrentStyleFrameNumber = 1;
+                        break;
+                    case MainPlayFrameStyleType.C:
+                        CurrentStyleFrameNumber = 6;
+                        break;
+                    case MainPlayFrameStyleType.D:
+                        CurrentStyleFrameNumber = 7;
+                        break;
+                    case MainPlayFrameStyleType.E:
+                        CurrentStyleFrameNumber = 8;
+                        break;
+                    case MainPlayFrameStyleType.G:
+                        CurrentStyleFrameNumber = 13;
+                        break;
+                    case MainPlayFrameStyleType.I:
+                        CurrentStyleFrameNumber = 20;
+                        break;
+                    case MainPlayFrameStyleType.L:
+                        CurrentStyleFrameNumber = 49;
+                        break;
+                    case MainPlayFrameStyleType.M:
+                        CurrentStyleFrameNumber = 64;
                         break;
                     default:
                         break;
@@ -561,8 +584,7 @@ namespace SurveillanceSystem.ViewModels
             dc1.RowInMainPlayFrame = index;
             // add playframe to main grid
             MainGrid.Children.Add(pf1);
-            // Style A is not one of the cases in the style setter, so CurrentStyleFrameNumber
-            // keeps whatever the previous layout left.
+            // Setting the style type also sets CurrentStyleFrameNumber to 1 for this layout.
             MainPlayFrameStyleType = MainPlayFrameStyleType.A;
         }
 
@@ -744,7 +766,7 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style C, like the other spanned layouts, leaves CurrentStyleFrameNumber unchanged.
+            // Setting the style type also sets CurrentStyleFrameNumber to 6 for this layout.
             MainPlayFrameStyleType = MainPlayFrameStyleType.C;
         }
 
@@ -863,7 +885,7 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style D leaves CurrentStyleFrameNumber unchanged.
+            // Setting the style type also sets CurrentStyleFrameNumber to 7 for this layout.
             MainPlayFrameStyleType = MainPlayFrameStyleType.D;
         }
 
@@ -978,7 +1000,7 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style E leaves CurrentStyleFrameNumber unchanged.
+            // Setting the style type also sets CurrentStyleFrameNumber to 8 for this layout.
             MainPlayFrameStyleType = MainPlayFrameStyleType.E;
         }
 
@@ -1146,7 +1168,7 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style G leaves CurrentStyleFrameNumber unchanged.
+            // Setting the style type also sets CurrentStyleFrameNumber to 13 for this layout.
             MainPlayFrameStyleType = MainPlayFrameStyleType.G;
         }
 
@@ -1570,8 +1592,8 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style L is a plain 7 x 7 grid of 49 frames; L is not a case in the style setter, so
-            // CurrentStyleFrameNumber keeps the previous value.
+            // Style L is a plain 7 x 7 grid of 49 frames, and this sets CurrentStyleFrameNumber
+            // to 49.
             MainPlayFrameStyleType = MainPlayFrameStyleType.L;
         }
 
@@ -1645,8 +1667,7 @@ namespace SurveillanceSystem.ViewModels
                     }
                 }
             }
-            // Style M is not a case in the style setter, so CurrentStyleFrameNumber keeps the
-            // previous value.
+            // Style M is a plain 8 x 8 grid, and this sets CurrentStyleFrameNumber to 64.
             MainPlayFrameStyleType = MainPlayFrameStyleType.M;
         }
         #endregion
