@@ -105,13 +105,17 @@ namespace SurveillanceSystem.ViewModels
             Window myLoginView = objs[2] as Window;
             Window myMaimView = objs[3] as Window;
             ObservableCollection<Device> myDevices = objs[4] as ObservableCollection<Device>;
-            // The whole login runs inside Dispatcher.Invoke because it adds to an observable
-            // collection and closes and shows windows, which must happen on the UI thread.
+            // The connect runs on this worker thread. The rest of the login runs inside
+            // Dispatcher.Invoke because it adds to an observable collection and closes and shows
+            // windows, which must happen on the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 myLoginUser.IsStartConnecting = true;
-                // 尝试连接设备
-                bool isSucceed = SdkHelper.ConnectDevice(myLoginUser, myLoginDevice);
+            }));
+            // 尝试连接设备
+            bool isSucceed = SdkHelper.ConnectDevice(myLoginUser, myLoginDevice);
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
                 if (isSucceed == true)
                 {
                     // The device is added to the list and saved only after a successful connect,
