@@ -588,9 +588,9 @@ namespace SurveillanceSystem.ViewModels
                 // removes the value only if it is there.
                 if (IsAutoRun)
                 {
-                    // The start path is built from the current working directory, so it points at
-                    // the executable only when the program was started from its own folder.
-                    string path = Environment.CurrentDirectory + @"\SurveillanceSystem.exe";
+                    // The start path is built from the application's base directory, so it points at
+                    // the executable whatever the working directory is.
+                    string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SurveillanceSystem.exe");
                     key.SetValue("TALDAREN", path);
                 }
                 else
