@@ -245,8 +245,8 @@ namespace SurveillanceSystem.ViewModels
                     return;
                 }
 
-                // A copy is kept before editing starts, and Cancel reselects that copy rather than
-                // the edited object.
+                // A copy is kept before editing starts, and Cancel puts that copy back in the list
+                // in place of the edited object and selects it.
                 this.tempScheduleTemplate = new ScheduleTemplate(this.SelectedScheduleTemplate);
 
                 this.State = AddUpdateNormalState.Update;
@@ -330,6 +330,9 @@ namespace SurveillanceSystem.ViewModels
             }
             else if (this.State == AddUpdateNormalState.Update)
             {
+                int index = this.ScheduleTemplates.IndexOf(this.SelectedScheduleTemplate);
+                if (index >= 0)
+                    this.ScheduleTemplates[index] = this.tempScheduleTemplate;
                 this.SelectedScheduleTemplate = this.tempScheduleTemplate;
                 this.tempScheduleTemplate = null;
 
