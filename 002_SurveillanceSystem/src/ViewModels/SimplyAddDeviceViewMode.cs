@@ -245,9 +245,9 @@ namespace SurveillanceSystem.ViewModels
         private void AddDeviceBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
 
-            // Casting the result assumes DoWork finished normally and set it. A cancelled or
-            // failed run leaves no boolean here.
-            Boolean isLoginSuccess = (Boolean)e.Result;
+            // The result is read only when DoWork finished normally. A cancelled or failed run
+            // counts as a failed login.
+            Boolean isLoginSuccess = e.Error == null && !e.Cancelled && (Boolean)e.Result;
             IsConnecting = false;
             if (isLoginSuccess == true)
             {
