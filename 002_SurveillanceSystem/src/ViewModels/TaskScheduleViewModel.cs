@@ -1185,6 +1185,16 @@ namespace SurveillanceSystem.ViewModels
 
             window.Close();
         }
+
+        private bool ShowWorkerError(RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null)
+            {
+                return false;
+            }
+            MessageBox.Show(e.Error.Message);
+            return true;
+        }
         private void AddTaskBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             SQLiteDatabaseHelper.AddSurveillanceTask(LoginUser, SelectedTask);
@@ -1195,6 +1205,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void AddTaskBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             TaskState = AddUpdateNormalState.Normal;
 
             Tasks.Add(SelectedTask);
@@ -1212,6 +1223,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void UpdateTaskBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             TaskState = AddUpdateNormalState.Normal;
 
             Tasks[Tasks.IndexOf(tempTask)] = SelectedTask;
@@ -1230,6 +1242,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void DeleteTaskBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             // 同步对应计划的任务项
             foreach (SurveillanceSchedule schedule in Schedules)
             {
@@ -1259,6 +1272,10 @@ namespace SurveillanceSystem.ViewModels
                 {
                     SelectedSurveillanceItem = SelectedTask.SurveillanceItems[0];
                 }
+                else
+                {
+                    SelectedSurveillanceItem = null;
+                }
             }
             else
             {
@@ -1276,6 +1293,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void AddSurveillanceItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SurveillanceItemState = AddUpdateNormalState.Normal;
 
             SelectedTask.AddSurveillanceItem(SelectedSurveillanceItem);
@@ -1291,6 +1309,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void UpdateSurveillanceItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SurveillanceItemState = AddUpdateNormalState.Normal;
 
             SelectedTask.UpdateSurveillanceItem(tempSurveillanceItem, SelectedSurveillanceItem);
@@ -1306,6 +1325,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void DeleteSurveillanceItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SelectedTask.DeleteSurveillanceItem(SelectedSurveillanceItem);
             if (SelectedTask.SurveillanceItems.Count > 0)
             {
@@ -1326,6 +1346,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void AddScheduleBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             ScheduleState = AddUpdateNormalState.Normal;
 
             Schedules.Add(SelectedSchedule);
@@ -1343,6 +1364,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void UpdateScheduleBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             ScheduleState = AddUpdateNormalState.Normal;
 
             Schedules[Schedules.IndexOf(tempSchedule)] = SelectedSchedule;
@@ -1361,6 +1383,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void DeleteScheduleBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             Schedules.Remove(SelectedSchedule);
             if (Schedules.Count > 0)
             {
@@ -1387,6 +1410,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void AddSurveillanceTaskItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SurveillanceTaskItemState = AddUpdateNormalState.Normal;
 
             SelectedSchedule.AddSurveillanceTask(SelectedSurveillanceTaskItem);
@@ -1402,6 +1426,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void UpdateSurveillanceTaskItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SurveillanceTaskItemState = AddUpdateNormalState.Normal;
 
             SelectedSchedule.UpdateSurveillanceTask(tempSurveillanceTaskItem, SelectedSurveillanceTaskItem);
@@ -1417,6 +1442,7 @@ namespace SurveillanceSystem.ViewModels
         /// </summary>
         private void DeleteSurveillanceTaskItemBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (ShowWorkerError(e)) return;
             SelectedSchedule.DeleteSurveillanceTask(SelectedSurveillanceTaskItem);
             if (SelectedSchedule.SurveillanceTaskItems.Count > 0)
             {
