@@ -230,7 +230,7 @@ namespace SurveillanceSystem.ViewModels
 
         private void UpdateUser()
         {
-            if (State == AddUpdateNormalState.Normal)
+            if (State == AddUpdateNormalState.Normal && SelectedUser != null)
             {
                 State = AddUpdateNormalState.Update;
                 // cache 
@@ -360,6 +360,12 @@ namespace SurveillanceSystem.ViewModels
 
         private void AddUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
+
             // add
             Users.Add(SelectedUser);
 
@@ -376,6 +382,12 @@ namespace SurveillanceSystem.ViewModels
 
         private void DeleteUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
+
             // delete
             Users.Remove(SelectedUser);
             
@@ -391,6 +403,12 @@ namespace SurveillanceSystem.ViewModels
 
         private void UpdateUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
+
             // update
             Users[tempUserIndex] = SelectedUser;
             SelectedUser = Users[tempUserIndex];
