@@ -377,13 +377,17 @@ namespace SurveillanceSystem.ViewModels
 
         /// <summary>
         /// Assigns the selected template to Sunday of the current item's arming program, saves it
-        /// in the background and redraws. A Channel or AlarmInput must be selected in the second
-        /// tree: any other selection reaches the else branch.
+        /// in the background and redraws. With no Channel or AlarmInput selected in the second
+        /// tree it does nothing.
         /// </summary>
         private void LoadTemplateToSunday()
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfSunday = SelectedScheduleTemplate;
@@ -409,6 +413,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfMonday = SelectedScheduleTemplate;
@@ -431,6 +439,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfTuesday = SelectedScheduleTemplate;
@@ -453,6 +465,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfWednesday = SelectedScheduleTemplate;
@@ -475,6 +491,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfThursday = SelectedScheduleTemplate;
@@ -497,6 +517,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfFriday = SelectedScheduleTemplate;
@@ -519,6 +543,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfSaturday = SelectedScheduleTemplate;
@@ -542,6 +570,10 @@ namespace SurveillanceSystem.ViewModels
         {
             Channel channel = DeviceTreeViewSelectedItem1 as Channel;
             AlarmInput alarmInput = DeviceTreeViewSelectedItem1 as AlarmInput;
+            if (channel == null && alarmInput == null)
+            {
+                return;
+            }
             if (channel != null)
             {
                 channel.MyArmingProgram.ScheduleTemplateOfSunday = SelectedScheduleTemplate;

@@ -318,7 +318,11 @@ namespace SurveillanceSystem.ViewModels
         {
             // The template is assigned before the worker starts, so the save writes the new value.
             // Draw runs at once on the UI thread and does not wait for the database write to
-            // finish. A channel and a template must be selected first.
+            // finish. With no channel selected nothing happens.
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfSunday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -328,6 +332,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToMonday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfMonday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -337,6 +345,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToTuesday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfTuesday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -346,6 +358,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToWednesday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfWednesday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -355,6 +371,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToThursday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfThursday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -364,6 +384,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToFriday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfFriday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -373,6 +397,10 @@ namespace SurveillanceSystem.ViewModels
 
         private void LoadTemplateToSaturday()
         {
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfSaturday = SelectedScheduleTemplate;
             BackgroundWorker bw = new BackgroundWorker();
             bw.DoWork += new DoWorkEventHandler(UpdateVideoProgramBW_DoWork);
@@ -388,6 +416,10 @@ namespace SurveillanceSystem.ViewModels
         {
             // Sunday comes first here to match Draw's index 0, although the order of these
             // assignments does not change the result.
+            if (SelectedChannel == null)
+            {
+                return;
+            }
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfSunday = SelectedScheduleTemplate;
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfMonday = SelectedScheduleTemplate;
             SelectedChannel.MyVideoProgram.ScheduleTemplateOfTuesday = SelectedScheduleTemplate;
