@@ -135,7 +135,8 @@ namespace SurveillanceSystem.ViewModels
                     {
                         SimplyLoginViewModel viewModel = win.DataContext as SimplyLoginViewModel;
                         // Closing on the view model runs first, while the window is still open.
-                        viewModel.Closing();
+                        if (viewModel != null)
+                            viewModel.Closing();
                         win.Close();
                     }
                 }
