@@ -479,7 +479,7 @@ namespace SurveillanceSystem.Helper
                 (UserID, Name)
                 VALUES 
                 ({0}, @Name)",
-                cruise.LoinUser.ID);
+                cruise.LoginUser.ID);
 
             using (SQLiteConnection conn = new SQLiteConnection(connectString))
             {

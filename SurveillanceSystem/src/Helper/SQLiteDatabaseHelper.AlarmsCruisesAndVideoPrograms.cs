@@ -461,7 +461,7 @@ namespace SurveillanceSystem.Helper
         }
 
         /// <summary>
-        /// cruise.LoinUser must be set; its ID decides which user the route belongs to.
+        /// cruise.LoginUser must be set; its ID decides which user the route belongs to.
         /// </summary>
         public static void AddCruise(Cruise cruise)
         {
@@ -473,7 +473,7 @@ namespace SurveillanceSystem.Helper
             using (SQLiteConnection connection = new SQLiteConnection(connectString))
             {
                 SQLiteCommand insertCommand = new SQLiteCommand(strCommand, connection);
-                insertCommand.Parameters.AddWithValue("@UserID", cruise.LoinUser.ID);
+                insertCommand.Parameters.AddWithValue("@UserID", cruise.LoginUser.ID);
                 insertCommand.Parameters.AddWithValue("@Name", cruise.Name ?? string.Empty);
                 connection.Open();
                 insertCommand.ExecuteNonQuery();

@@ -17,7 +17,7 @@ namespace SurveillanceSystem.Models
         /// <summary>
         /// 所属用户
         /// </summary>
-        public User LoinUser { get; set; }
+        public User LoginUser { get; set; }
         /// <summary>
         /// 巡航名称
         /// </summary>
@@ -38,7 +38,7 @@ namespace SurveillanceSystem.Models
         /// <param name="name"></param>
         public Cruise(User loginUser, int id, string name)
         {
-            LoinUser = loginUser;
+            LoginUser = loginUser;
             ID = id;
             Name = name;
             // CruiseItems starts null until a list is assigned; the copy constructor below
@@ -54,7 +54,7 @@ namespace SurveillanceSystem.Models
         {
             // Copies the list but not the items; both cruises share the same CruiseItem objects.
             this.ID = cruise.ID; 
-            this.LoinUser = cruise.LoinUser;
+            this.LoginUser = cruise.LoginUser;
             this.Name = cruise.Name;
             this.CruiseItems = new ObservableCollection<CruiseItem>();
             foreach (CruiseItem ci in cruise.CruiseItems ?? new ObservableCollection<CruiseItem>())

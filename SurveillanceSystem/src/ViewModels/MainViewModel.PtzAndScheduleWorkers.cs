@@ -103,7 +103,7 @@ namespace SurveillanceSystem.ViewModels
             User myLoginUser = objs[0] as User;
             Device myLoginDevice = objs[1] as Device;
             Window myLoginView = objs[2] as Window;
-            Window myMaimView = objs[3] as Window;
+            Window myMainView = objs[3] as Window;
             ObservableCollection<Device> myDevices = objs[4] as ObservableCollection<Device>;
             // The connect runs on this worker thread. The rest of the login runs inside
             // Dispatcher.Invoke because it adds to an observable collection and closes and shows
@@ -124,7 +124,7 @@ namespace SurveillanceSystem.ViewModels
                     Nat_SQLiteDatabaseHelper.AddDevice(myLoginDevice);
                     myLoginDevice.GetAllChannels(myLoginDevice);
                     myLoginView.Close();
-                    myMaimView.Show();
+                    myMainView.Show();
                     myLoginUser.IsStartConnecting = false;
                 }
                 else
@@ -132,7 +132,7 @@ namespace SurveillanceSystem.ViewModels
                     // This records that the main window is being closed by the login flow after a
                     // failed attempt; the never-shown main window of this attempt is closed.
                     AppConfigHelper.SetValue("IsCloseMainWindowByLogin", "True");
-                    myMaimView.Close();
+                    myMainView.Close();
                     myLoginUser.IsStartConnecting = false;
                     // The error box is shown only when the device is not marked offline, so an
                     // offline device produces no error message here.

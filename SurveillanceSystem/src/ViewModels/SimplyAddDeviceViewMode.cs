@@ -222,10 +222,9 @@ namespace SurveillanceSystem.ViewModels
             // This runs on the worker thread, so the property-changed notification is raised from
             // that thread.
             IsConnecting = true;
-            Boolean isLoginTimeout = false;
-            // A true result is treated as a successful connection, despite the variable's name.
-            isLoginTimeout = SdkHelper.ConnectDevice(LoginUser, SelectedDevice);
-            if (isLoginTimeout == true)
+            Boolean isLoginSuccess = false;
+            isLoginSuccess = SdkHelper.ConnectDevice(LoginUser, SelectedDevice);
+            if (isLoginSuccess == true)
             {
                 // The device is saved and its channels loaded only after the connection succeeds,
                 // so failed logins leave nothing stored.
@@ -235,7 +234,7 @@ namespace SurveillanceSystem.ViewModels
                 // and not from the worker.
                 Application.Current.Dispatcher.Invoke(new Action(delegate() { mywindow.Close(); }));
             }
-            e.Result = isLoginTimeout;
+            e.Result = isLoginSuccess;
         }
         /// <summary>
         /// 添加NVR设备结束
