@@ -185,13 +185,7 @@ namespace SurveillanceSystem.ViewModels
             BackgroundWorker backgroundWorker = new BackgroundWorker();
 
             backgroundWorker.DoWork += new DoWorkEventHandler(OKBackgroundWorker_DoWork);
-            backgroundWorker.RunWorkerCompleted += (s, args) =>
-            {
-                if (args.Error != null)
-                {
-                    MessageBox.Show(args.Error.Message);
-                }
-            };
+            backgroundWorker.RunWorkerCompleted += (s, args) => ShowWorkerError(args);
 
             // The save runs off the UI thread, so the window closes without waiting for the
             // database writes to finish.

@@ -216,7 +216,7 @@ namespace SurveillanceSystem.ViewModels
                 // folder is passed in as the worker argument.
                 BackgroundWorker backupBackgroundWorker = new BackgroundWorker();
                 backupBackgroundWorker.DoWork += new DoWorkEventHandler(BackupBackgroundWorker_DoWork);
-                backupBackgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(BackupBackgroundWorker_RunWorkerCompleted);
+                backupBackgroundWorker.RunWorkerCompleted += (s, args) => ShowWorkerError(args);
                 backupBackgroundWorker.RunWorkerAsync(folderBrowserDialog.SelectedPath);
             }
         }
@@ -239,14 +239,6 @@ namespace SurveillanceSystem.ViewModels
             savePath = savePath + "\\" + fileName;
             // File.Copy without overwrite fails when the folder already holds a file of that name.
             File.Copy(CurrentLocalFilePath, savePath);
-        }
-
-        private void BackupBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            if (e.Error != null)
-            {
-                System.Windows.MessageBox.Show(e.Error.Message);
-            }
         }
     }
 }

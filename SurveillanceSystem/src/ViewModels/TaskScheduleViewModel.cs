@@ -1186,15 +1186,6 @@ namespace SurveillanceSystem.ViewModels
             window.Close();
         }
 
-        private bool ShowWorkerError(RunWorkerCompletedEventArgs e)
-        {
-            if (e.Error == null)
-            {
-                return false;
-            }
-            MessageBox.Show(e.Error.Message);
-            return true;
-        }
         private void AddTaskBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             SQLiteDatabaseHelper.AddSurveillanceTask(LoginUser, SelectedTask);

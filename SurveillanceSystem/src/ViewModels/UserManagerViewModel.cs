@@ -360,11 +360,7 @@ namespace SurveillanceSystem.ViewModels
 
         private void AddUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error != null)
-            {
-                MessageBox.Show(e.Error.Message);
-                return;
-            }
+            if (ShowWorkerError(e)) return;
 
             // add
             Users.Add(SelectedUser);
@@ -382,11 +378,7 @@ namespace SurveillanceSystem.ViewModels
 
         private void DeleteUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error != null)
-            {
-                MessageBox.Show(e.Error.Message);
-                return;
-            }
+            if (ShowWorkerError(e)) return;
 
             // delete
             Users.Remove(SelectedUser);
@@ -403,11 +395,7 @@ namespace SurveillanceSystem.ViewModels
 
         private void UpdateUserBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error != null)
-            {
-                MessageBox.Show(e.Error.Message);
-                return;
-            }
+            if (ShowWorkerError(e)) return;
 
             // update
             Users[tempUserIndex] = SelectedUser;

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Windows;
 
 namespace SurveillanceSystem.ViewModels
 {
@@ -20,6 +21,20 @@ namespace SurveillanceSystem.ViewModels
             {
                 handler(this, new PropertyChangedEventArgs(propertyName));
             }
+        }
+
+        /// <summary>
+        /// Shows the error a background worker ended with. It returns true when there was one, so
+        /// a completion handler can stop before it applies a change that was not saved.
+        /// </summary>
+        protected bool ShowWorkerError(RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null)
+            {
+                return false;
+            }
+            MessageBox.Show(e.Error.Message);
+            return true;
         }
     }
 }
