@@ -691,13 +691,13 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfFriday = {5}, ScheduleTemplateIDOfSaturday = {6},
                 ScheduleTemplateIDOfSunday = {7}
                 WHERE ID = {8}", videoProgram.ChannelID,
-                videoProgram.ScheduleTemplateOfMonday != null ? videoProgram.ScheduleTemplateOfMonday.ID : -1,
-                videoProgram.ScheduleTemplateOfTuesday != null ? videoProgram.ScheduleTemplateOfTuesday.ID : -1,
-                videoProgram.ScheduleTemplateOfWednesday != null ? videoProgram.ScheduleTemplateOfWednesday.ID : -1,
-                videoProgram.ScheduleTemplateOfThursday != null ? videoProgram.ScheduleTemplateOfThursday.ID : -1,
-                videoProgram.ScheduleTemplateOfFriday != null ? videoProgram.ScheduleTemplateOfFriday.ID : -1,
-                videoProgram.ScheduleTemplateOfSaturday != null ? videoProgram.ScheduleTemplateOfSaturday.ID : -1,
-                videoProgram.ScheduleTemplateOfSunday != null ? videoProgram.ScheduleTemplateOfSunday.ID : -1,
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfMonday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfTuesday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfWednesday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfThursday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfFriday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfSaturday),
+                SQLiteDatabaseHelper.GetScheduleTemplateID(videoProgram.ScheduleTemplateOfSunday),
                 videoProgram.ID);
 
             using (SQLiteConnection conn = new SQLiteConnection(connectString))

@@ -674,13 +674,13 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfFriday = {5}, ScheduleTemplateIDOfSaturday = {6},
                 ScheduleTemplateIDOfSunday = {7}
                 WHERE ID = {8}", videoProgram.ChannelID,
-                                 videoProgram.ScheduleTemplateOfMonday == null ? -1 : videoProgram.ScheduleTemplateOfMonday.ID,
-                                 videoProgram.ScheduleTemplateOfTuesday == null ? -1 : videoProgram.ScheduleTemplateOfTuesday.ID,
-                                 videoProgram.ScheduleTemplateOfWednesday == null ? -1 : videoProgram.ScheduleTemplateOfWednesday.ID,
-                                 videoProgram.ScheduleTemplateOfThursday == null ? -1 : videoProgram.ScheduleTemplateOfThursday.ID,
-                                 videoProgram.ScheduleTemplateOfFriday == null ? -1 : videoProgram.ScheduleTemplateOfFriday.ID,
-                                 videoProgram.ScheduleTemplateOfSaturday == null ? -1 : videoProgram.ScheduleTemplateOfSaturday.ID,
-                                 videoProgram.ScheduleTemplateOfSunday == null ? -1 : videoProgram.ScheduleTemplateOfSunday.ID, videoProgram.ID);
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfMonday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfTuesday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfWednesday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfThursday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfFriday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfSaturday),
+                                 GetScheduleTemplateID(videoProgram.ScheduleTemplateOfSunday), videoProgram.ID);
 
             using (SQLiteConnection connection = new SQLiteConnection(connectString))
             {

@@ -132,6 +132,15 @@ namespace SurveillanceSystem.Helper
 
 
         /// <summary>
+        /// The ID an update stores for one day: a day without a template is stored as -1, as the
+        /// Add methods do.
+        /// </summary>
+        internal static int GetScheduleTemplateID(ScheduleTemplate scheduleTemplate)
+        {
+            return scheduleTemplate != null ? scheduleTemplate.ID : -1;
+        }
+
+        /// <summary>
         /// 一个AlarmInput对应一个
         /// </summary>
         public static void UpdateArmingProgram(ArmingProgram armingProgram)
@@ -147,13 +156,13 @@ namespace SurveillanceSystem.Helper
                 ScheduleTemplateIDOfSunday = {8}
                 WHERE ID = {9}",
                 armingProgram.ChannelID, armingProgram.AlarmInputID,
-                armingProgram.ScheduleTemplateOfMonday != null ? armingProgram.ScheduleTemplateOfMonday.ID : -1,
-                armingProgram.ScheduleTemplateOfTuesday != null ? armingProgram.ScheduleTemplateOfTuesday.ID : -1,
-                armingProgram.ScheduleTemplateOfWednesday != null ? armingProgram.ScheduleTemplateOfWednesday.ID : -1,
-                armingProgram.ScheduleTemplateOfThursday != null ? armingProgram.ScheduleTemplateOfThursday.ID : -1,
-                armingProgram.ScheduleTemplateOfFriday != null ? armingProgram.ScheduleTemplateOfFriday.ID : -1,
-                armingProgram.ScheduleTemplateOfSaturday != null ? armingProgram.ScheduleTemplateOfSaturday.ID : -1,
-                armingProgram.ScheduleTemplateOfSunday != null ? armingProgram.ScheduleTemplateOfSunday.ID : -1,
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfMonday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfTuesday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfWednesday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfThursday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfFriday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfSaturday),
+                GetScheduleTemplateID(armingProgram.ScheduleTemplateOfSunday),
                 armingProgram.ID);
 
             using (SQLiteConnection connection = new SQLiteConnection(connectString))
