@@ -176,51 +176,12 @@ namespace SurveillanceSystem.ViewModels
             set 
             { 
                 mainPlayFrameStyleType = value;
-                // Every style except None sets CurrentStyleFrameNumber to the number of frames its
-                // layout shows; None leaves the previous count in place.
-                switch (mainPlayFrameStyleType)
+                // Every style except None is set at the end of its layout, once the layout's frames
+                // are in the main grid, so the grid's child count is the style's frame count. None
+                // leaves the previous count in place.
+                if (mainPlayFrameStyleType != MainPlayFrameStyleType.None)
                 {
-                    case MainPlayFrameStyleType.B:
-                        CurrentStyleFrameNumber = 4;
-                        break;
-                    case MainPlayFrameStyleType.F:
-                        CurrentStyleFrameNumber = 9;
-                        break;
-                    case MainPlayFrameStyleType.H:
-                        CurrentStyleFrameNumber = 16;
-                        break;
-                    case MainPlayFrameStyleType.J:
-                        CurrentStyleFrameNumber = 25;
-                        break;
-                    case MainPlayFrameStyleType.K:
-                        CurrentStyleFrameNumber =36;
-                        break;
-                    case MainPlayFrameStyleType.A:
-                        CurrentStyleFrameNumber = 1;
-                        break;
-                    case MainPlayFrameStyleType.C:
-                        CurrentStyleFrameNumber = 6;
-                        break;
-                    case MainPlayFrameStyleType.D:
-                        CurrentStyleFrameNumber = 7;
-                        break;
-                    case MainPlayFrameStyleType.E:
-                        CurrentStyleFrameNumber = 8;
-                        break;
-                    case MainPlayFrameStyleType.G:
-                        CurrentStyleFrameNumber = 13;
-                        break;
-                    case MainPlayFrameStyleType.I:
-                        CurrentStyleFrameNumber = 20;
-                        break;
-                    case MainPlayFrameStyleType.L:
-                        CurrentStyleFrameNumber = 49;
-                        break;
-                    case MainPlayFrameStyleType.M:
-                        CurrentStyleFrameNumber = 64;
-                        break;
-                    default:
-                        break;
+                    CurrentStyleFrameNumber = MainGrid.Children.Count;
                 }
             }
         }
