@@ -2942,21 +2942,25 @@ namespace SurveillanceSystem.Helper
                         {
                             // Each call to FastForwardVideoRecord moves one rung up the ladder
                             // until the speed is back to 1. This keeps the player and PlaySpeed in
-                            // step after a pause. If a call fails, PlaySpeed does not change and
-                            // this loop does not end.
+                            // step after a pause. A failed call ends the loop.
                             while (playingVideoRecord.Pi.PlaySpeed < 1)
                             {
-                                FastForwardVideoRecord(playingVideoRecord);
+                                if (!FastForwardVideoRecord(playingVideoRecord))
+                                {
+                                    break;
+                                }
                             }
                         }
                         else if (playingVideoRecord.Pi.PlaySpeed > 1)           //如果之前为快放
                         {
                             // Each call to SlowForwardVideoRecord moves one rung down the ladder
-                            // until the speed is back to 1. If a call fails, PlaySpeed does not
-                            // change and this loop does not end.
+                            // until the speed is back to 1. A failed call ends the loop.
                             while (playingVideoRecord.Pi.PlaySpeed > 1)
                             {
-                                SlowForwardVideoRecord(playingVideoRecord);
+                                if (!SlowForwardVideoRecord(playingVideoRecord))
+                                {
+                                    break;
+                                }
                             }
                         }
                     }
@@ -2972,7 +2976,10 @@ namespace SurveillanceSystem.Helper
                             // branch above.
                             while (playingVideoRecord.Pi.PlaySpeed < 1)
                             {
-                                FastForwardVideoRecord(playingVideoRecord);
+                                if (!FastForwardVideoRecord(playingVideoRecord))
+                                {
+                                    break;
+                                }
                             }
                         }
                         else if (playingVideoRecord.Pi.PlaySpeed > 1)           //如果之前为快放
@@ -2981,7 +2988,10 @@ namespace SurveillanceSystem.Helper
                             // branch above.
                             while (playingVideoRecord.Pi.PlaySpeed > 1)
                             {
-                                SlowForwardVideoRecord(playingVideoRecord);
+                                if (!SlowForwardVideoRecord(playingVideoRecord))
+                                {
+                                    break;
+                                }
                             }
                         }
                     }
