@@ -85,6 +85,7 @@ namespace SurveillanceSystem.ViewModels
             {
                 //查找联动规则中的摄像机
                 Channel channel = null;
+                bool isLinkageDeviceConnected = true;
                 foreach (Device d in this.Devices)
                 {
                     if (d.ID == linkageAlarmRule.LinkageDeviceID)
@@ -94,9 +95,9 @@ namespace SurveillanceSystem.ViewModels
                             string msg = (string)Application.Current.FindResource("String_LinkageDeviceColon") + d.Name +
                                 (string)Application.Current.FindResource("String_NotConnectedPeriod");
                             MessageBox.Show(msg);
-                            // The whole call ends here, so rules later in the list are not handled
-                            // either.
-                            return;
+                            // Only this rule is skipped; rules later in the list are still handled.
+                            isLinkageDeviceConnected = false;
+                            break;
                         }
 
                         foreach (Channel cha in d.Channels)
@@ -109,6 +110,10 @@ namespace SurveillanceSystem.ViewModels
                         }
                         break;
                     }
+                }
+                if (!isLinkageDeviceConnected)
+                {
+                    continue;
                 }
 
                 //查找播放画面
