@@ -165,9 +165,13 @@ namespace SurveillanceSystem.ViewModels
             MyPopupInfo = alarm.ToString();
             // When the in-memory list has grown past MaxAlarmLogNumber, the user's stored alarms
             // are cleared first, so the database restarts from this alarm. The in-memory Alarms
-            // list itself is not trimmed here.
+            // list restarts from it too.
             if (Alarms.Count > MyAlarmRule.MaxAlarmLogNumber)
+            {
                 SQLiteDatabaseHelper.ClearAlarm(LoginUser);
+                Alarms.Clear();
+                Alarms.Add(alarm);
+            }
             SQLiteDatabaseHelper.AddAlarm(alarm);
             // An open log window is handed the current list so it shows the new entry.
             if (MyAlarmLogView != null && MyAlarmLogView.IsVisible == true)
