@@ -691,6 +691,14 @@ namespace SurveillanceSystem.ViewModels
             }
             else if (SurveillanceItemState == AddUpdateNormalState.Add)
             {
+                // The item's window must fit the task's layout, as in Update.
+                if (SelectedSurveillanceItem.WindowNo > SelectedTask.WindowNumber)
+                {
+                    // 提示：窗口 不能为空。
+                    String str = (String)System.Windows.Application.Current.FindResource("String_WindowCannotBeEmptyPeriod");
+                    MessageBox.Show(str);
+                    return;
+                }
                 // Duration uses -1 for an empty entry and -2 for non-numeric text, so these are
                 // checked before the range test.
                 if (SelectedSurveillanceItem.Duration == -1)
@@ -772,9 +780,9 @@ namespace SurveillanceSystem.ViewModels
             }
             else if (SurveillanceItemState == AddUpdateNormalState.Update)
             {
-                // The item's window No must fit the task's layout: No 9 in a 4-window task is
+                // The item's window must fit the task's layout: window 9 in a 4-window task is
                 // rejected.
-                if (SelectedSurveillanceItem.No > SelectedTask.WindowNumber)
+                if (SelectedSurveillanceItem.WindowNo > SelectedTask.WindowNumber)
                 {
                     // 提示：窗口 不能为空。
                     String str = (String)System.Windows.Application.Current.FindResource("String_WindowCannotBeEmptyPeriod");
