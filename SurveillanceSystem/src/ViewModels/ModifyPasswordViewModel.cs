@@ -92,6 +92,13 @@ namespace SurveillanceSystem.ViewModels
             //得到窗体
             Window currWindow = parameters[0] as Window;
            
+            // The new password cannot be empty, since login refuses an empty password.
+            if (string.IsNullOrEmpty(this.LoginUser.NewPassword))
+            {
+                string passwordCannotBeEmpty = (string)App.Current.FindResource("String_PasswordCannotBeEmptyPeriod");
+                MessageBox.Show(passwordCannotBeEmpty);
+                return;
+            }
 
             //验证：两次输入的新密码是否相同
             if (this.LoginUser.NewPassword != this.LoginUser.PasswordRepeat)

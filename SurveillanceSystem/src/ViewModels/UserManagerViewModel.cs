@@ -207,6 +207,14 @@ namespace SurveillanceSystem.ViewModels
                     return;
                 }
 
+                // can't be empty, login refuses an empty password
+                if (SelectedUser.Password == string.Empty)
+                {
+                    string errorInformation = System.Windows.Application.Current.FindResource("String_PasswordCannotBeEmptyPeriod") as string;
+                    MessageBox.Show(errorInformation);
+                    return;
+                }
+
                 // if password not same as repeat
                 if (SelectedUser.Password != SelectedUser.PasswordRepeat)
                 {
@@ -264,6 +272,14 @@ namespace SurveillanceSystem.ViewModels
                 if (SelectedUser.LoginName == string.Empty)
                 {
                     string errorInformation = System.Windows.Application.Current.FindResource("String_IDCannotBeEmptyPeriod") as string;
+                    MessageBox.Show(errorInformation);
+                    return;
+                }
+
+                // can't be empty, login refuses an empty password
+                if (SelectedUser.Password == string.Empty)
+                {
+                    string errorInformation = System.Windows.Application.Current.FindResource("String_PasswordCannotBeEmptyPeriod") as string;
                     MessageBox.Show(errorInformation);
                     return;
                 }
